@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class StopScript : MonoBehaviour {
+	public int laneNo;										// 0-LaneIndex
+}

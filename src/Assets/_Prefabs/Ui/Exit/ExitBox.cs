@@ -1,0 +1,84 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ExitBox : MonoBehaviour {
+	public GameObject exitBoxGui;
+	public GameObject freeGames;
+	public GameObject appItem;
+
+	[HideInInspector]
+	public bool popupState;
+
+	Animator anim;
+
+	static ExitBox _ins;
+	public static ExitBox ins {
+		get {
+			if (_ins == null) {
+				_ins = FindObjectOfType<ExitBox>();
+			}
+			return _ins;
+		}
+	}
+
+	void Start () {
+		anim = exitBoxGui.GetComponent<Animator> ();
+		SettingsChanged ();
+	}
+
+	void OnEnable () {
+		OnlineSettings.settingsReady += SettingsChanged;
+		OnlineSettings.settingsChanged += SettingsChanged;
+	}
+
+	void OnDisable () {
+		OnlineSettings.settingsReady -= SettingsChanged;
+		OnlineSettings.settingsChanged -= SettingsChanged;
+	}
+
+	void SettingsChanged () {
+		if (OnlineSettings.ins.settings.exitApps != null) {
+			foreach (ExitApp appItem2 in OnlineSettings.ins.settings.exitApps) {
+				GameObject daddyObject = (GameObject)Instantiate (appItem);
+
+				daddyObject.name = "newItem";
+
+				daddyObject.transform.parent = appItem.transform.parent;
+				daddyObject.transform.localScale = Vector3.one;
+				daddyObject.transform.localPosition = Vector3.zero;
+				daddyObject.SetActive (true);
+
+				if (appItem2.iconTexture != null) {
+					Image image = GetChild.FindImage (daddyObject, "icon");
+					image.sprite = Sprite.Create (appItem2.iconTexture, new Rect (0, 0, 100, 100), new Vector2 (0, 0));
+				}
+
+				GetChild.FindLabel (daddyObject, "name").text = appItem2.name;
+				GetChild.FindLabel (daddyObject, "url").text = appItem2.url;
+			}
+		}
+	}
+
+	public void GotoApp (GameObject obj) {
+		string url = GetChild.FindLabel (obj, "url").text;
+		Application.OpenURL (url);
+	}
+
+	public void BtnYes () {
+		SoundManager.ins.PlayFromPool (AudioType.UI_BUTTON);
+		Application.Quit ();
+	}
+
+	public void Show () {
+		SoundManager.ins.PlayFromPool (AudioType.UI_BUTTON);
+		exitBoxGui.SetActive (true);
+		anim.Play ("PopupOpen");
+		popupState = true;
+	}
+
+	public void Close () {
+		SoundManager.ins.PlayFromPool (AudioType.UI_BACK);
+		anim.Play ("PopupClose");
+		popupState = false;
+	}
+}

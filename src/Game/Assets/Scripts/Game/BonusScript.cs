@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class BonusScript : MonoBehaviour
+{
+    public BonusTypes bonusType;
+    public float lifeTime;
+    bool state;
+    float timer;
+
+    void OnEnable()
+    {
+        timer = Time.time;
+        state = true;
+    }
+    void Update()
+    {
+        if (Time.time - timer > lifeTime)
+        {
+            state = false;
+            gameObject.SetActive(false);
+        }
+    }
+    void OnTriggerEnter(Collider other)
+    {
+        if (other.tag == "Car" && state)
+        {
+            gameObject.SetActive(false);
+            state = false;
+            GameManager.ins.GetBonus(bonusType);
+        }
+    }
+}

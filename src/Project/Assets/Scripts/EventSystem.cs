@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class EventSystem : MonoBehaviour {
+	
+	void Start () {
+		DontDestroyOnLoad(gameObject);
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Explosion : MonoBehaviour {
+	
+	void Start () {
+		Destroy(gameObject, 1);
+	}
+	
+}
