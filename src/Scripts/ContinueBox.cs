@@ -46,7 +46,7 @@ public class ContinueBox : MonoBehaviour {
 			MainManager.gameEnded = false;
 			Application.LoadLevel(Application.loadedLevelName);
 			
-			Singleton<GuruTools.Analytics>.Instance.LogEvent("Oyun Devam","Ticket",ticketCount.ToString());
+			Singleton<CyreRa.Analytics>.Instance.LogEvent("Oyun Devam","Ticket",ticketCount.ToString());
 			return;
 		}
 		
@@ -66,7 +66,7 @@ public class ContinueBox : MonoBehaviour {
 					MainManager.gameEnded = false;
 					Application.LoadLevel(Application.loadedLevelName);
 					
-					Singleton<GuruTools.Analytics>.Instance.LogEvent("Oyun Devam","Ticket",ticketCount.ToString());
+					Singleton<CyreRa.Analytics>.Instance.LogEvent("Oyun Devam","Ticket",ticketCount.ToString());
 				}else{
 					MenuManager.ins.BtnResume();						// Ticket almadi oyun sonlanir
 					timer = true;

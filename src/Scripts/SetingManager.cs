@@ -3,7 +3,7 @@ using System.Text;
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using GuruTools;
+using CyreRa;
 using I2.Loc;
 
 public class SettingManager : MonoBehaviour {

@@ -363,7 +363,7 @@ public class GameManager : MonoBehaviour
 				yield return new WaitForEndOfFrame ();
 			}
 
-			if (lanes [selectedLane].state == RoadLight.Green || lanes [selectedLane].cars.Count < 2) {
+			if (lanes [selectedLane].state == LaneState.Open || lanes [selectedLane].cars.Count < 2) {
 				int selectedCar = Random.Range (0, cars.Length);
 				if (MainManager.currentMap == Maps.Airport) {
 					if (selectedLane < 3) {

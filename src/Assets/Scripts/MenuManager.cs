@@ -8,7 +8,6 @@ using UnbiasedTimeManager;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using UnityEngine.Purchasing;
 using System.Linq;
 
 public class MenuManager : MonoBehaviour

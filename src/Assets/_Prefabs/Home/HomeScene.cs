@@ -22,7 +22,7 @@ public class HomeScene : MonoBehaviour {
 			currentLane = Random.Range(0, lanes.Length);
 			yield return new WaitForEndOfFrame();
 		}
-		if (lanes [currentLane].state == SpawnState.good || lanes [currentLane].cars.Count < 4) {
+		if (lanes [currentLane].state == LaneState.Open || lanes [currentLane].cars.Count < 4) {
 			GameObject newCar = Instantiate (cars [Random.Range (0, cars.Length)]);
 			TrafficCar car = newCar.GetComponent<TrafficCar> ();
 			car.transform.parent = transform;

@@ -24,7 +24,7 @@ public class StoreManager : MonoBehaviour {
 	private float productTimer;
 	private string currentProduct = string.Empty;
 	private Animator anim;
-	public Dictionary<string, GuruTools.SkuInfo> productInfos;
+	public Dictionary<string, CyreRa.SkuInfo> productInfos;
 	public static event Action<int, int> closingStoreManagerEvent;
 
 	public static StoreManager ins
@@ -41,14 +41,14 @@ public class StoreManager : MonoBehaviour {
 
 	void Awake () {
 		anim = GetComponent<Animator>();
-		productInfos = new Dictionary<string, GuruTools.SkuInfo>();
+		productInfos = new Dictionary<string, CyreRa.SkuInfo>();
 	}
 
 	void Start () {
 		foreach(string product in OnlineSettings.ins.skus) {
 			productInfos.Add(product, null);
 		}
-		Singleton<GuruTools.IAP>.Instance.queryInventory(OnlineSettings.ins.skus);
+		Singleton<CyreRa.IAP>.Instance.queryInventory(OnlineSettings.ins.skus);
 	}
 
 	// GENEL
@@ -66,14 +66,14 @@ public class StoreManager : MonoBehaviour {
 		OnlineSettings.settingsChanged += new OnlineSettings.settingsChangedHandler(SettingsChanged);
 		
 		// Play Game 
-		GuruTools.PGS.OnAuthenticationSucceededEvent += new Action<string>(PlayGameAuthenticationSucceeded);
-		GuruTools.PGS.OnAuthenticationFailedEvent += new Action<string>(PlayGameAuthenticationFailed);
+		CyreRa.PGS.OnAuthenticationSucceededEvent += new Action<string>(PlayGameAuthenticationSucceeded);
+		CyreRa.PGS.OnAuthenticationFailedEvent += new Action<string>(PlayGameAuthenticationFailed);
 		
 		// IAP
-		GuruTools.IAP.initializedEvent += new Action(IAPInitialized);
-		GuruTools.IAP.queryInventorySucceededEvent += new Action<List<GuruTools.SkuInfo>>(ProductListReceived);
-		GuruTools.IAP.purchaseSuccessfulEvent += new Action<string>(ProductPurchaseSucceded);
-		GuruTools.IAP.purchaseFailedEvent += new Action<string>(ProductPurchaseFailed);
+		CyreRa.IAP.initializedEvent += new Action(IAPInitialized);
+		CyreRa.IAP.queryInventorySucceededEvent += new Action<List<CyreRa.SkuInfo>>(ProductListReceived);
+		CyreRa.IAP.purchaseSuccessfulEvent += new Action<string>(ProductPurchaseSucceded);
+		CyreRa.IAP.purchaseFailedEvent += new Action<string>(ProductPurchaseFailed);
 	}
 
 	void OnDisable () {
@@ -81,14 +81,14 @@ public class StoreManager : MonoBehaviour {
 		OnlineSettings.settingsChanged -= new OnlineSettings.settingsChangedHandler(SettingsChanged);
 		
 		// Play Game
-		GuruTools.PGS.OnAuthenticationSucceededEvent -= new Action<string>(PlayGameAuthenticationSucceeded);
-		GuruTools.PGS.OnAuthenticationFailedEvent -= new Action<string>(PlayGameAuthenticationFailed);
+		CyreRa.PGS.OnAuthenticationSucceededEvent -= new Action<string>(PlayGameAuthenticationSucceeded);
+		CyreRa.PGS.OnAuthenticationFailedEvent -= new Action<string>(PlayGameAuthenticationFailed);
 		
 		// IAP
-		GuruTools.IAP.initializedEvent -= new Action(IAPInitialized);
-		GuruTools.IAP.queryInventorySucceededEvent -= new Action<List<GuruTools.SkuInfo>>(ProductListReceived);
-		GuruTools.IAP.purchaseSuccessfulEvent -= new Action<string>(ProductPurchaseSucceded);
-		GuruTools.IAP.purchaseFailedEvent -= new Action<string>(ProductPurchaseFailed);
+		CyreRa.IAP.initializedEvent -= new Action(IAPInitialized);
+		CyreRa.IAP.queryInventorySucceededEvent -= new Action<List<CyreRa.SkuInfo>>(ProductListReceived);
+		CyreRa.IAP.purchaseSuccessfulEvent -= new Action<string>(ProductPurchaseSucceded);
+		CyreRa.IAP.purchaseFailedEvent -= new Action<string>(ProductPurchaseFailed);
 	}
 
 	void PlayGameAuthenticationSucceeded (string param) {
@@ -96,7 +96,7 @@ public class StoreManager : MonoBehaviour {
 			FreePackData freePack = OnlineSettings.GetFreePackWithID("googleLogin");
 			if(freePack != null && !freePack.collected) {
 				CollectFreePack(freePack);
-				Singleton<GuruTools.Analytics>.Instance.LogEvent("Bedavalar", "Google Giriş", string.Empty);
+				Singleton<CyreRa.Analytics>.Instance.LogEvent("Bedavalar", "Google Giriş", string.Empty);
 			}
 			else {
 				MessageBox.Dismiss();
@@ -202,7 +202,7 @@ public class StoreManager : MonoBehaviour {
 	}
 
 	private void IAPInitialized () {
-		Singleton<GuruTools.IAP>.Instance.queryInventory(OnlineSettings.ins.skus);
+		Singleton<CyreRa.IAP>.Instance.queryInventory(OnlineSettings.ins.skus);
 	}
 
 	private void ProductPurchaseSucceded (string productId) {
@@ -210,15 +210,15 @@ public class StoreManager : MonoBehaviour {
 		if(productInfos != null) {
 			if(productInfos.ContainsKey(productId)) {
 				if(productInfos[productId] != null) {
-					Singleton<GuruTools.Analytics>.Instance.LogItem(UnityEngine.Random.Range(1, int.MaxValue).ToString(), productId, productInfos[productId].productId, "PlayStore", productInfos[productId].decimalPrice, productInfos[productId].price_amount_micros, productInfos[productId].price_currency_code);
+					Singleton<CyreRa.Analytics>.Instance.LogItem(UnityEngine.Random.Range(1, int.MaxValue).ToString(), productId, productInfos[productId].productId, "PlayStore", productInfos[productId].decimalPrice, productInfos[productId].price_amount_micros, productInfos[productId].price_currency_code);
 				}
 			}
 		}
 	}
 
-	private void ProductListReceived (List<GuruTools.SkuInfo> skuInfos) {
+	private void ProductListReceived (List<CyreRa.SkuInfo> skuInfos) {
 		MenuManager.ins.DebugMessage("ProductListReceived");
-		foreach(GuruTools.SkuInfo product in skuInfos) {
+		foreach(CyreRa.SkuInfo product in skuInfos) {
 			MenuManager.ins.DebugMessage(JsonUtility.ToJson(product));
 			productInfos[product.productId] = product;
 
@@ -246,13 +246,13 @@ public class StoreManager : MonoBehaviour {
 	
 	private void ProductPurchaseFailed (string error) {
 		MessageBox.Show(I2.Loc.LocalizationManager.GetTranslation("PurchaseFailed"), MessageBoxTypes.OnlyOk, AlertTypes.Warning);
-		Singleton<GuruTools.Analytics>.Instance.LogEvent("Market", "Satış Başarısız (Android)", error);
+		Singleton<CyreRa.Analytics>.Instance.LogEvent("Market", "Satış Başarısız (Android)", error);
 	}
 	
 	public void ProductPurchase (string product) {
 		currentProduct = product;
 		MessageBox.Show("PleaseWait", MessageBoxTypes.Wait, AlertTypes.Info);
-		Singleton<GuruTools.IAP>.Instance.BuyProductWithId(product);
+		Singleton<CyreRa.IAP>.Instance.BuyProductWithId(product);
 	}
 	
 	public void BtnRestore () {
@@ -347,7 +347,7 @@ public class StoreManager : MonoBehaviour {
 		
 		if(OnlineSettings.ins.settings.gameOffers != null) {
 			foreach(GameOfferData offer in OnlineSettings.ins.settings.gameOffers) {
-				if(!offer.collected && !GuruTools.Sharing.IsAppInstalled(offer.package)) {
+				if(!offer.collected && !CyreRa.Sharing.IsAppInstalled(offer.package)) {
 					if(offer.coins > 0) {
 						GameObject newOffer = Instantiate(GetChild.Object(freeListContent, "GameOffer")) as GameObject;
 						newOffer.transform.SetParent(freeListContent.transform);
@@ -550,7 +550,7 @@ public class StoreManager : MonoBehaviour {
 		if(productInfos != null) {
 			if(productInfos.ContainsKey(productName)) {
 				if(productInfos[productName] != null) {
-					Singleton<GuruTools.Analytics>.Instance.LogItem(UnityEngine.Random.Range(1, int.MaxValue).ToString(), productName, productInfos[productName].productId, "PlayStore", productInfos[productName].decimalPrice, productInfos[productName].price_amount_micros, productInfos[productName].price_currency_code);
+					Singleton<CyreRa.Analytics>.Instance.LogItem(UnityEngine.Random.Range(1, int.MaxValue).ToString(), productName, productInfos[productName].productId, "PlayStore", productInfos[productName].decimalPrice, productInfos[productName].price_amount_micros, productInfos[productName].price_currency_code);
 				}
 			}
 		}
@@ -575,7 +575,7 @@ public class StoreManager : MonoBehaviour {
 				if(gamePack != null) {
 					if(!gamePack.collected) {
 						if(gamePack.started) {
-							if(GuruTools.Sharing.IsAppInstalled(gamePack.package)) {
+							if(CyreRa.Sharing.IsAppInstalled(gamePack.package)) {
 								CollectGameOffer(gamePack);
 							}
 							else {
@@ -609,7 +609,7 @@ public class StoreManager : MonoBehaviour {
 	private void CollectCar (CarPackData carPack) {
 		MenuManager.ins.UnlockCar(carPack.name);
 		MessageBox.Show(I2.Loc.LocalizationManager.GetTranslation("PurchaseSuccess").Replace("%1", ""), MessageBoxTypes.OnlyOk, AlertTypes.Congrats);
-		Singleton<GuruTools.Analytics>.Instance.LogEvent("Arabalar", "Satın Alındı (Nakit)", carPack.name);
+		Singleton<CyreRa.Analytics>.Instance.LogEvent("Arabalar", "Satın Alındı (Nakit)", carPack.name);
 	}
 	
 	// FreeOffers
@@ -629,24 +629,24 @@ public class StoreManager : MonoBehaviour {
 		RefreshCoins();
 		SetFreeAndGameOffers();
 		MessageBox.Show(I2.Loc.LocalizationManager.GetTranslation("ProcessSuccess").Replace("%1", string.Format("{0:n0}<color=#FED518>©</color>", gamePack.coins)), MessageBoxTypes.OnlyOk, AlertTypes.Congrats);
-		Singleton<GuruTools.Analytics>.Instance.LogEvent("Bedavalar", "Oyun İndir", gamePack.name, 1);
+		Singleton<CyreRa.Analytics>.Instance.LogEvent("Bedavalar", "Oyun İndir", gamePack.name, 1);
 	}
 	
 	public void BtnRate () {
 		currentProduct = "rateUs";
 		productTimer = Time.realtimeSinceStartup;
 		Application.OpenURL("market://details?id=com.example.looptaxi");
-		Singleton<GuruTools.Analytics>.Instance.LogEvent("Bedavalar", "Yorum Yap", string.Empty);
+		Singleton<CyreRa.Analytics>.Instance.LogEvent("Bedavalar", "Yorum Yap", string.Empty);
 	}
 	
 	public void BtnVideo () {
-		if(Singleton<GuruTools.Mediation>.Instance.IsInterstitialReady()) {
+		if(Singleton<CyreRa.Mediation>.Instance.IsInterstitialReady()) {
 			currentProduct = "watchVideo";
 			productTimer = Time.realtimeSinceStartup;
 			int now = (int)(DateTime.Now.Subtract(new DateTime(1970, 1, 1))).TotalSeconds;
 			UserPrefs.SetInt("VideoWatchedTime", now);
-			Singleton<GuruTools.Analytics>.Instance.LogEvent("Bedavalar", "Video İzle", string.Empty);
-			Singleton<GuruTools.Mediation>.Instance.ShowInterstitial();
+			Singleton<CyreRa.Analytics>.Instance.LogEvent("Bedavalar", "Video İzle", string.Empty);
+			Singleton<CyreRa.Mediation>.Instance.ShowInterstitial();
 		}
 	}
 	
@@ -661,8 +661,8 @@ public class StoreManager : MonoBehaviour {
 		currentProduct = "";
 		Invoke("CollectPlusOne", 5);
 		MessageBox.Show(I2.Loc.LocalizationManager.GetTranslation("PleaseWait"), MessageBoxTypes.Wait, AlertTypes.Info);
-		GuruTools.Sharing.PlusOne("https://market.android.com/details?id=com.example.looptaxi");
-		Singleton<GuruTools.Analytics>.Instance.LogEvent("Bedavalar", "Google PlusOne", string.Empty);
+		CyreRa.Sharing.PlusOne("https://market.android.com/details?id=com.example.looptaxi");
+		Singleton<CyreRa.Analytics>.Instance.LogEvent("Bedavalar", "Google PlusOne", string.Empty);
 	}
 	private void CollectPlusOne () {
 		FreePackData offer = OnlineSettings.GetFreePackWithID("googlePlusOne");
@@ -672,11 +672,11 @@ public class StoreManager : MonoBehaviour {
 	}
 	
 	public void BtnInviteFriends () {
-		if(GuruTools.Sharing.isMethodAvailable(GuruTools.SharingMethod.EMAIL)) {
+		if(CyreRa.Sharing.isMethodAvailable(CyreRa.SharingMethod.EMAIL)) {
 			currentProduct = "inviteFriends";
 			productTimer = Time.realtimeSinceStartup;
-			GuruTools.Sharing.EmailInvite(I2.Loc.LocalizationManager.GetTranslation("InviteSubject"), I2.Loc.LocalizationManager.GetTranslation("InviteText") + "\n\nhttp://s.studio.example/looptaxi");
-			Singleton<GuruTools.Analytics>.Instance.LogEvent("Bedavalar", "Arkadaş Daveti", string.Empty);
+			CyreRa.Sharing.EmailInvite(I2.Loc.LocalizationManager.GetTranslation("InviteSubject"), I2.Loc.LocalizationManager.GetTranslation("InviteText") + "\n\nhttp://s.studio.example/looptaxi");
+			Singleton<CyreRa.Analytics>.Instance.LogEvent("Bedavalar", "Arkadaş Daveti", string.Empty);
 		}
 		else {
 			currentProduct = "";

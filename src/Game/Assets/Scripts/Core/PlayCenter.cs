@@ -1,6 +1,5 @@
 using UnityEngine;
-using GuruTools;
-using UnityEngine.SocialPlatforms;
+using CyreRa;
 
 public static class PlayCenter
 {

@@ -1,0 +1,6 @@
+public enum ListTypes
+{
+	Coin,
+	Ticket,
+	Free
+}

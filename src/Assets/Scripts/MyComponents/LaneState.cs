@@ -1,0 +1,6 @@
+public enum LaneState
+{
+	Open,
+	YellowLight,
+	RedLight
+}

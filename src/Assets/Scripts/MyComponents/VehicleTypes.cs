@@ -1,0 +1,6 @@
+public enum VehicleTypes
+{
+	Normal,
+	Emergency,
+	Tow
+}

@@ -1,0 +1,11 @@
+public enum Pages
+{
+	Home,
+	Missions,
+	Maps,
+	Cars,
+	Game,
+	Pause,
+	GameOver,
+	Loading
+}

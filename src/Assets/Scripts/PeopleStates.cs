@@ -1,0 +1,8 @@
+public enum PeopleStates
+{
+	OnStation,
+	OnPathWay,
+	LightWaiting,
+	OnCar,
+	OneHome
+}

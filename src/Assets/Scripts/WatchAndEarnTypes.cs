@@ -1,0 +1,6 @@
+public enum WatchAndEarnTypes
+{
+	MainMenu,
+	GameOver,
+	MissionsEarnX2
+}

@@ -1,0 +1,6 @@
+public enum PrizeTypes
+{
+	Coin,
+	Ticket,
+	FreeCar
+}

@@ -1,0 +1,6 @@
+public enum BonusTypes
+{
+	Pause,
+	Nitro,
+	Coin
+}

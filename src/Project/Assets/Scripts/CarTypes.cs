@@ -1,0 +1,7 @@
+public enum CarTypes
+{
+	Normal,
+	Emergency,
+	Apc,
+	Tank
+}

@@ -1,0 +1,8 @@
+public enum AlertTypes
+{
+	None,
+	Info,
+	Warning,
+	Stop,
+	Congrats
+}
