@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 
 namespace UnityEngine
 {
@@ -55,7 +56,7 @@ namespace UnityEngine
             Directory.CreateDirectory(dataPath);
             PlayerPrefs.Load();
             Random.InitState(seed);
-            foreach (Assembly a in gameAssemblies) ResetStatics(a);
+            ResetStatics(gameAssemblies);
         }
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
@@ -262,22 +263,30 @@ namespace UnityEngine
             foreach (Component c in go.components) c.destroyed = true;
         }
 
-        internal static void Report(Exception e)
+        public static void Report(Exception e)
         {
             exceptions.Add(e);
             Log.WriteLine(e.GetType().Name + ": " + e.Message + Environment.NewLine + e.StackTrace);
         }
 
-        // A new process has fresh statics: zero the game's static fields and run its static constructors again.
-        static void ResetStatics(Assembly assembly)
+        // A new process has fresh statics: zero the game's static fields, then run its static constructors again.
+        static void ResetStatics(Assembly[] assemblies)
         {
             const BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            List<Type> types = assembly.GetTypes().Where(t => !t.ContainsGenericParameters && !t.Name.StartsWith("<PrivateImplementationDetails>")).ToList();
+            List<Type> types = assemblies.SelectMany(a => a.GetTypes())
+                .Where(t => !t.ContainsGenericParameters && !t.Name.StartsWith("<PrivateImplementationDetails>")).ToList();
             foreach (Type t in types)
                 foreach (FieldInfo f in t.GetFields(flags))
                     if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
             foreach (Type t in types)
-                t.TypeInitializer?.Invoke(null, null);
+            {
+                if (t.TypeInitializer == null) continue;
+                DynamicMethod rerun = new DynamicMethod("Rerun", null, Type.EmptyTypes, t.Module, true);
+                ILGenerator il = rerun.GetILGenerator();
+                il.Emit(OpCodes.Call, t.TypeInitializer);
+                il.Emit(OpCodes.Ret);
+                rerun.Invoke(null, null);
+            }
         }
     }
 
