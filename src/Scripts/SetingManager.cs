@@ -306,8 +306,16 @@ public class SettingManager : MonoBehaviour {
 	}
 
 	private void OnEnable() {
+		PGS.OnSnapshotListUserSelectedSnapshotEvent += SnapshotListUserSelectedSnapshot;
+		PGS.OnSnapshotListUserRequestedNewSnapshotEvent += SnapshotListUserRequestedNewSnapshot;
+		PGS.OnLoadSnapshotSucceededEvent += LoadSnapshotSucceeded;
+		PGS.OnLoadSnapshotFailedEvent += LoadSnapshotFailed;
 	}
 	
 	private void OnDisable() {
+		PGS.OnSnapshotListUserSelectedSnapshotEvent -= SnapshotListUserSelectedSnapshot;
+		PGS.OnSnapshotListUserRequestedNewSnapshotEvent -= SnapshotListUserRequestedNewSnapshot;
+		PGS.OnLoadSnapshotSucceededEvent -= LoadSnapshotSucceeded;
+		PGS.OnLoadSnapshotFailedEvent -= LoadSnapshotFailed;
 	}
 }

@@ -197,19 +197,25 @@ namespace CyreRa
             return Directory.GetFiles(SnapshotFolder, "*.json").Select(f => JsonConvert.DeserializeObject<Snapshot>(File.ReadAllText(f)));
         }
 
-        // The list picks the newest save.
+        // The list picks the newest save; like Play Games, it answers later, not inside the call.
         public static void ShowSnapshotList(int maxNumToDisplay, string title, bool allowAdd, bool allowDelete)
         {
             Snapshot newest = Snapshots().OrderByDescending(s => s.Metadata.Saved).FirstOrDefault();
-            if (newest == null) OnLoadSnapshotFailedEvent?.Invoke("no saved game");
-            else OnSnapshotListUserSelectedSnapshotEvent?.Invoke(newest.Metadata);
+            Dispatcher.Instance().Enqueue(() =>
+            {
+                if (newest == null) OnLoadSnapshotFailedEvent?.Invoke("no saved game");
+                else OnSnapshotListUserSelectedSnapshotEvent?.Invoke(newest.Metadata);
+            });
         }
 
         public static void LoadSnapshot(string name)
         {
             Snapshot found = Snapshots().FirstOrDefault(s => s.Metadata.Name == name);
-            if (found == null) OnLoadSnapshotFailedEvent?.Invoke("no saved game named " + name);
-            else OnLoadSnapshotSucceededEvent?.Invoke(found);
+            Dispatcher.Instance().Enqueue(() =>
+            {
+                if (found == null) OnLoadSnapshotFailedEvent?.Invoke("no saved game named " + name);
+                else OnLoadSnapshotSucceededEvent?.Invoke(found);
+            });
         }
     }
 
@@ -280,7 +286,7 @@ namespace CyreRa
 
         void Update()
         {
-            while (queue.Count > 0) queue.Dequeue()();
+            for (int n = queue.Count; n > 0; n--) queue.Dequeue()();
         }
     }
 }

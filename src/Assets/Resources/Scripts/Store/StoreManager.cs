@@ -251,7 +251,7 @@ public class StoreManager : MonoBehaviour {
 	
 	public void ProductPurchase (string product) {
 		currentProduct = product;
-		MessageBox.Show("PleaseWait", MessageBoxTypes.Wait, AlertTypes.Info);
+		MessageBox.Show(I2.Loc.LocalizationManager.GetTranslation("PleaseWait"), MessageBoxTypes.Wait, AlertTypes.Info);
 		Singleton<CyreRa.IAP>.Instance.BuyProductWithId(product);
 	}
 	
