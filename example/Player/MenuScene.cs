@@ -568,9 +568,10 @@ namespace Player
         // Traffic passing behind the menu.
         static void HomeScene()
         {
-            GameObject home = Root("HomeScene", false, typeof(HomeScene));
-            HomeScene hs = home.GetComponent<HomeScene>();
-            hs.lanes = new[] { MapScene.Lane(home, "Lane0", 0, 40, false), MapScene.Lane(home, "Lane1", 0, 45, true) };
+            GameObject home = Root("HomeScene");
+            RoadLane[] lanes = { MapScene.Lane(home, "Lane0", 0, 40, false), MapScene.Lane(home, "Lane1", 0, 45, true) };
+            HomeScene hs = home.AddComponent<HomeScene>();
+            hs.lanes = lanes;
             hs.cars = new[] { Prefabs.Traffic("Sedan", VehicleTypes.Normal), Prefabs.Traffic("Van", VehicleTypes.Normal), Prefabs.Traffic("Ambulance", VehicleTypes.Emergency) };
         }
     }

@@ -25,7 +25,7 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && !IsEngineBase(t); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && !f.IsInitOnly)
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly)
                         yield return f;
         }
 
