@@ -82,7 +82,7 @@ public sealed class Play : IDisposable
         RoadLane lane = GameManager.ins.lanes[car.currentLane];
         float x = car.transform.position.x;
         return UnityEngine.Object.FindObjectsOfType<TrafficCar>().Where(t => t.lane == lane)
-            .All(t => { float ahead = (x - t.transform.position.x) * (lane.rightToLeft ? -1 : 1); return ahead < -3f || ahead > 24f; });
+            .All(t => { float ahead = (x - t.transform.position.x) * (lane.rightToLeft ? -1 : 1); return ahead < -3f || ahead > (t.driving ? t.speed * 0.6f + 4f : 3f); });
     }
 
     public void Dispose()
