@@ -16,7 +16,8 @@ public sealed class Play : IDisposable
     static readonly string server = StartServer();
     public readonly StringWriter output = new StringWriter();
     public readonly StringWriter log = new StringWriter();
-    public readonly Host host;
+    public Host host;
+    readonly int seed;
     readonly string data = Path.Combine(Path.GetTempPath(), "looptaxi-" + Guid.NewGuid());
 
     static int FreePort()
@@ -38,9 +39,17 @@ public sealed class Play : IDisposable
     public Play(int seed = 1, bool online = true, Action<Play> before = null)
     {
         Environment.SetEnvironmentVariable("UNITY_WWW_BASE", online ? server : "http://127.0.0.1:" + FreePort());
+        this.seed = seed;
         host = new Host(data, seed, output, log);
         before?.Invoke(this);
         Do("wait 1");
+    }
+
+    // The app starts again on the same data folder.
+    public Play Relaunch()
+    {
+        host = new Host(data, seed, output, log);
+        return Do("wait 1");
     }
 
     public Play Do(params string[] lines)
