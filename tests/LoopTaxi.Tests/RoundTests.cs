@@ -165,4 +165,16 @@ public class TrafficTests
         play.Do("call MessageBox BtnCancel", "wait 3.1");
         Assert.Equal(Pages.GameOver, MenuManager.ins.currentPage);
     }
+
+    [Fact]
+    public void InterstitialsShowWithinTheSettingsLimits()
+    {
+        using Play play = new Play(before: p => MainManager.launchCount = 3);
+        play.Home().Round().Do("call MenuManager BtnGasDown", "wait 0.3", "call MenuManager BtnGasUp", "wait 9");
+        Assert.Contains("Ad: interstitial shown", play.output.ToString());
+        Assert.Equal(1, UserPrefs.GetInt("DailyAdShow_" + System.DateTime.Now.ToShortDateString()));
+        play.Do("call MenuManager BtnReplay", "wait 0.1", "call MenuManager BtnGasDown", "wait 0.3", "call MenuManager BtnGasUp", "wait 9");
+        Assert.Equal(Pages.GameOver, MenuManager.ins.currentPage);
+        Assert.Equal(1, UserPrefs.GetInt("DailyAdShow_" + System.DateTime.Now.ToShortDateString()));
+    }
 }
