@@ -343,11 +343,11 @@ namespace Player
         {
             GameObject store = Popup(popups, host, "Store", typeof(StoreManager));
             StoreManager sm = store.GetComponent<StoreManager>();
-            GameObject offers = menu.footerFreeOffers;
-            offers.transform.Find("BtnRateUs").GetComponent<Button>().onClick.AddPersistentListener(sm, "BtnRate");
-            offers.transform.Find("BtnPlusOne").GetComponent<Button>().onClick.AddPersistentListener(sm, "BtnPlusOne");
-            offers.transform.Find("BtnInvite").GetComponent<Button>().onClick.AddPersistentListener(sm, "BtnInviteFriends");
-            offers.transform.Find("BtnFreeOffers").GetComponent<Button>().onClick.AddPersistentListener(sm, "ShowFreeOffers");
+            Transform footer = menu.footerFreeOffers.transform;
+            footer.Find("BtnRateUs").GetComponent<Button>().onClick.AddPersistentListener(sm, "BtnRate");
+            footer.Find("BtnPlusOne").GetComponent<Button>().onClick.AddPersistentListener(sm, "BtnPlusOne");
+            footer.Find("BtnInvite").GetComponent<Button>().onClick.AddPersistentListener(sm, "BtnInviteFriends");
+            footer.Find("BtnFreeOffers").GetComponent<Button>().onClick.AddPersistentListener(sm, "ShowFreeOffers");
             string[] tabs = { "TabCoin", "TabTicket", "TabFree" };
             sm.tabToggles = new Toggle[3];
             for (int i = 0; i < 3; i++)
@@ -362,22 +362,18 @@ namespace Player
                 Pack(sm, sm.ticketListContent, "ticket" + i);
             }
             GameObject free = sm.freeList = sm.freeListContent = Node(store, "FreeList");
-            Label(free, "RateUs/coins");
-            Btn(free, "RateUs", sm, "BtnRate");
             GameObject offer = Node(free, "GameOffer");
             Label(offer, "name");
             Label(offer, "url");
             Label(offer, "value");
             Add<Image>(offer, "icon");
             Btn(free, "GameOffer", sm, "BtnGameOffers", offer);
-            Label(free, "WatchVideo/coins");
-            Btn(free, "WatchVideo", sm, "BtnVideo");
-            Label(free, "GoogleLogin/coins");
-            Btn(free, "GoogleLogin", sm, "BtnGoogleLogin");
-            Label(free, "InviteFriends/coins");
-            Btn(free, "InviteFriends", sm, "BtnInviteFriends");
-            Label(free, "GooglePlusOne/coins");
-            Btn(free, "GooglePlusOne", sm, "BtnPlusOne");
+            string[,] offers = { { "RateUs", "BtnRate" }, { "WatchVideo", "BtnVideo" }, { "GoogleLogin", "BtnGoogleLogin" }, { "InviteFriends", "BtnInviteFriends" }, { "GooglePlusOne", "BtnPlusOne" } };
+            for (int i = 0; i < offers.GetLength(0); i++)
+            {
+                Label(free, offers[i, 0] + "/coins");
+                Btn(free, offers[i, 0], sm, offers[i, 1]);
+            }
             sm.emptyLabel = Label(store, "Empty");
             Btn(store, "BtnClose", sm, "Close");
         }

@@ -1,15 +1,5 @@
-using UnityEngine;
-using UnityEngine.UI;
-
-public class WordManager : MonoBehaviour
+public class WordManager : BonusGamePopup
 {
-    public Text tickets;
-
-    [HideInInspector()]
-    public bool popupState;
-
-    Animator anim;
-
     static WordManager _ins;
     public static WordManager ins
     {
@@ -21,34 +11,5 @@ public class WordManager : MonoBehaviour
             }
             return _ins;
         }
-    }
-
-    void Start()
-    {
-        anim = GetComponent<Animator>();
-        GetChild.Object(gameObject, "Popup").SetActive(false);
-        GetComponent<CanvasGroup>().alpha = 0;
-    }
-
-    public void Show()
-    {
-        SoundManager.ins.FadeOutMusic();
-        SoundManager.ins.PlayFromPool(AudioType.UI_BUTTON);
-        RefreshTickets();
-        popupState = true;
-        anim.Play("PopupOpen");
-    }
-
-    public void Close()
-    {
-        SoundManager.ins.PlayFromPool(AudioType.UI_BACK);
-        SoundManager.ins.FadeInMusic();
-        popupState = false;
-        anim.Play("PopupClose");
-    }
-
-    public void RefreshTickets()
-    {
-        tickets.text = "<color=#5bac2f>®</color>" + MainManager.playerTicket;
     }
 }
