@@ -83,15 +83,16 @@ namespace CyreRa
         public void InitializePurchasing(string[] skus) { initializedEvent?.Invoke(); }
         public void queryInventory(string[] skus) { queryInventorySucceededEvent?.Invoke(new List<SkuInfo>()); }
 
+        // Answers later, as the store's own purchase screen does.
         public void BuyProductWithId(string productId)
         {
-            if (!nextPurchasePaid)
-            {
-                purchaseFailedEvent?.Invoke("unpaid: no billing service");
-                return;
-            }
+            bool paid = nextPurchasePaid;
             nextPurchasePaid = false;
-            purchaseSuccessfulEvent?.Invoke(productId);
+            Dispatcher.Instance().Enqueue(() =>
+            {
+                if (paid) purchaseSuccessfulEvent?.Invoke(productId);
+                else purchaseFailedEvent?.Invoke("unpaid: no billing service");
+            });
         }
 
         internal void PayNextPurchase() { nextPurchasePaid = true; }

@@ -36,7 +36,10 @@ public class StoreTests
     public void StorePacksGoToBillingAndAPaidPackPays()
     {
         using Play play = new Play();
-        play.Home().Do("call MenuManager BtnStoreCoins", "call StoreManager BtnPurchaseCoin MenuGUI/Popups/Store/CoinList/Content/coin1");
+        play.Home().Do("call MenuManager BtnStoreCoins");
+        StoreManager.ins.ProductPurchase("coin1");
+        Assert.Equal("Please wait...", play.Message);
+        play.Do("wait 0.1");
         Assert.Equal("The purchase failed", play.Message);
         Assert.Equal(0, MainManager.playerCoin);
         play.Do("call MessageBox BtnOk");
