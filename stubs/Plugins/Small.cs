@@ -19,19 +19,14 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     {
         const string secret = "LoopTaxi";
 
-        static string Encode(string text)
+        static byte[] Xor(byte[] b)
         {
-            byte[] b = Encoding.UTF8.GetBytes(text);
             for (int i = 0; i < b.Length; i++) b[i] ^= (byte)secret[i % secret.Length];
-            return Convert.ToBase64String(b);
+            return b;
         }
 
-        static string Decode(string text)
-        {
-            byte[] b = Convert.FromBase64String(text);
-            for (int i = 0; i < b.Length; i++) b[i] ^= (byte)secret[i % secret.Length];
-            return Encoding.UTF8.GetString(b);
-        }
+        static string Encode(string text) { return Convert.ToBase64String(Xor(Encoding.UTF8.GetBytes(text))); }
+        static string Decode(string text) { return Encoding.UTF8.GetString(Xor(Convert.FromBase64String(text))); }
 
         static string Key(string key) { return "obscured:" + Encode(key); }
 

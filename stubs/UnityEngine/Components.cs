@@ -74,7 +74,6 @@ namespace UnityEngine
         public void Play(string stateName, int layer, float normalizedTime) { lastPlayed = stateName; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) { return parameters.TryGetValue(name, out float v) ? v : 0f; }
     }
 
     public class ParticleSystem : Component

@@ -30,7 +30,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0.9f; } }
     }
 
     public static class Time
@@ -141,11 +140,6 @@ namespace UnityEngine
         {
             foreach (Invocation i in invocations)
                 if (i.owner == owner && (method == null || i.method == method)) i.cancelled = true;
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invocations.Any(i => !i.cancelled && i.owner == owner && i.method == method);
         }
 
         internal static void RunInvokes()

@@ -22,7 +22,6 @@ namespace UnityEngine
         public string error { get; private set; }
         public byte[] bytes { get; private set; } = new byte[0];
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-        public bool isDone { get { return request == null || request.IsCompleted; } }
 
         public WWW(string url) : this(url, null) { }
 
