@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Player
@@ -56,6 +57,14 @@ namespace Player
             return button;
         }
 
+        // A held button: pressing it is the Button's onClick, letting go its Release.
+        public static Button Held(GameObject parent, string path, UnityEngine.Object target, string down, string up)
+        {
+            Button button = Btn(parent, path, target, down);
+            button.gameObject.AddComponent<Release>().onRelease.AddPersistentListener(target, up);
+            return button;
+        }
+
         public static Toggle Switch(GameObject parent, string path, bool isOn, UnityEngine.Object target, string method, object argument = null)
         {
             Toggle toggle = Add<Toggle>(parent, path);
@@ -94,5 +103,11 @@ namespace Player
         // A blank placeholder for art.
         public static Texture2D Blank() { return new Texture2D(100, 100); }
         public static Sprite BlankSprite() { return Sprite.Create(Blank(), new Rect(0, 0, 100, 100), new Vector2(0, 0)); }
+    }
+
+    // A held button's release, as Unity's EventTrigger sends PointerUp.
+    public class Release : MonoBehaviour
+    {
+        public UnityEvent onRelease = new UnityEvent();
     }
 }

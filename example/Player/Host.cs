@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using CyreRa;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Player
@@ -42,6 +44,7 @@ namespace Player
             {
                 case "call": Call(rest); break;
                 case "click": Click(rest); break;
+                case "install": Sharing.Install(rest); break;
                 case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest)); break;
                 case "wait": Engine.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
                 case "pause": Engine.ApplicationPause(true); Engine.Frame(); break;
@@ -53,77 +56,126 @@ namespace Player
             return !Engine.quitRequested;
         }
 
-        // A button whose OnClick calls that method on the active component of that type.
+        // Runs the listener of a shown, interactable control whose scene-wired call targets a component of that type and that method.
         void Call(string text)
         {
             string[] parts = text.Split(' ', 3);
+            string method = parts.Length > 1 ? parts[1] : "";
             string argument = parts.Length > 2 ? parts[2] : null;
-            Type type = AppDomain.CurrentDomain.GetAssemblies()
-                .Where(a => a == typeof(MainManager).Assembly || a == typeof(Singleton<>).Assembly)
-                .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == parts[0]);
-            if (type == null || parts.Length < 2) { output.WriteLine("no such type: " + parts[0]); return; }
-            object target = null;
-            if (typeof(Component).IsAssignableFrom(type))
+            if (parts[0] == "PGS" && method == "ClaimQuestMilestone" && argument != null)
             {
-                target = UnityEngine.Object.FindObjectOfType(type);
-                if (target == null) { output.WriteLine("no active " + type.Name); return; }
-            }
-            else target = type.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static)?.GetValue(null);
-            foreach (MethodInfo m in type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
-            {
-                if (m.Name != parts[1] || m.GetParameters().Length != (argument == null ? 0 : 1)) continue;
-                if (!m.IsStatic && target == null) continue;
-                object[] args = argument == null ? new object[0] : new[] { Convert(argument, m.GetParameters()[0].ParameterType) };
-                if (args.Length == 1 && args[0] == null) continue;
-                try { m.Invoke(m.IsStatic ? null : target, BindingFlags.DoNotWrapExceptions, null, args, null); }
-                catch (Exception e) { Engine.Report(e); }
+                PGS.Instance.ClaimQuestMilestone(argument);   // the Play Games stand-in's own quest screen
                 Engine.Frame();
                 return;
             }
-            output.WriteLine("no method " + type.Name + "." + parts[1] + (argument == null ? "()" : "(" + argument + ")"));
-        }
-
-        object Convert(string text, Type type)
-        {
-            try
+            foreach (var (control, events) in Controls())
+                foreach (var (target, name, fixedArgument) in events.PersistentCalls())
+                {
+                    if (!target || target.GetType().Name != parts[0] || name != method) continue;
+                    if (fixedArgument != null && argument != null && !Matches(fixedArgument, argument)) continue;
+                    if (!Tap(control, fixedArgument == null ? argument : null)) continue;
+                    Engine.Frame();
+                    return;
+                }
+            // The NGUI car grid centres on the child a drag leaves in the middle.
+            foreach (UICenterOnChild grid in UnityEngine.Object.FindObjectsOfType<UICenterOnChild>())
             {
-                if (type == typeof(GameObject)) return Find(text);
-                if (typeof(Component).IsAssignableFrom(type)) return Find(text)?.GetComponent(type);
-                if (type.IsEnum) return Enum.Parse(type, text);
-                return System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+                GameObject child = argument == null ? null : Find(argument);
+                if (grid.onCenter == null || grid.onCenter.Target.GetType().Name != parts[0] || grid.onCenter.Method.Name != method) continue;
+                if (child == null || child.transform.parent != grid.transform || !Shown(child)) continue;
+                grid.onCenter(child);
+                Engine.Frame();
+                return;
             }
-            catch (Exception) { return null; }
+            output.WriteLine("no control calls " + parts[0] + "." + method);
         }
 
-        // A scene path: a root object's name, then the names below it.
+        // Every UnityEvent of a shown, interactable component: Button, Toggle, Dropdown, a held button's release.
+        IEnumerable<(Component, UnityEventBase)> Controls()
+        {
+            foreach (Component c in UnityEngine.Object.FindObjectsOfType<Component>())
+            {
+                Selectable selectable = c.GetComponent<Selectable>();
+                if (!Shown(c.gameObject) || (selectable != null && !selectable.interactable)) continue;
+                foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+                    if (f.GetValue(c) is UnityEventBase events) yield return (c, events);
+            }
+        }
+
+        // A fixed argument wired in the scene: an object at that path, or a value written so.
+        bool Matches(object fixedArgument, string text)
+        {
+            if (!(fixedArgument is UnityEngine.Object o)) return fixedArgument.ToString() == text;
+            GameObject found = Find(text);
+            return found != null && (o == found || (o is Component c && c.gameObject == found));
+        }
+
+        // What a tap does to the control; a Toggle or Dropdown takes the value given.
+        static bool Tap(Component control, string value)
+        {
+            switch (control)
+            {
+                case Button button when value == null: button.onClick.Invoke(); return true;
+                case Release release when value == null: release.onRelease.Invoke(); return true;
+                case Toggle toggle when value == null: toggle.isOn = !toggle.isOn; return true;
+                case Toggle toggle when bool.TryParse(value, out bool isOn): toggle.isOn = isOn; return true;
+                case Dropdown dropdown when int.TryParse(value, out int index): dropdown.value = index; return true;
+            }
+            return false;
+        }
+
+        // The children of a parent, or the scene's roots (active ones first).
+        static IEnumerable<Transform> Children(Transform parent)
+        {
+            return parent != null ? parent.Cast<Transform>() : Engine.Roots().OrderBy(r => !r.activeInHierarchy).Select(r => r.transform);
+        }
+
+        // A scene path: a root object's name, then the names below it; a segment Name#N is the N-th of that name.
         public GameObject Find(string path)
         {
-            string[] parts = path.Split('/', 2);
-            foreach (GameObject root in Engine.Roots().OrderBy(r => !r.activeInHierarchy))
+            Transform found = null;
+            foreach (string segment in path.Split('/'))
             {
-                if (root.name != parts[0]) continue;
-                Transform found = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
-                if (found != null) return found.gameObject;
+                string name = segment;
+                int n = 1, mark = segment.LastIndexOf('#');
+                if (mark > 0 && int.TryParse(segment.Substring(mark + 1), out int k)) { name = segment.Substring(0, mark); n = k; }
+                found = Children(found).Where(t => t.name == name).Skip(n - 1).FirstOrDefault();
+                if (found == null) return null;
             }
-            return null;
+            return found.gameObject;
         }
 
         void Click(string path)
         {
-            Button button = Find(path)?.GetComponent<Button>();
-            if (button == null || !button.gameObject.activeInHierarchy || !button.interactable) { output.WriteLine("no button to tap at " + path); return; }
-            button.onClick.Invoke();
+            GameObject target = Find(path);
+            Selectable control = target == null ? null : (Selectable)target.GetComponent<Button>() ?? target.GetComponent<Toggle>();
+            if (control == null || !Shown(target) || !control.interactable) { output.WriteLine("no button to tap at " + path); return; }
+            Tap(control, null);
             Engine.Frame();
         }
 
-        static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+        bool Shown(GameObject go)
+        {
+            if (!go.activeInHierarchy) return false;
+            for (Transform t = go.transform; t != null; t = t.parent)
+                if (IsClosedPopup(t.gameObject)) return false;
+            return true;
+        }
+
+        // The path Find takes back: the second and later of a name as Name#2, Name#3...
+        static string PathOf(Transform t)
+        {
+            int n = Children(t.parent).Where(s => s.name == t.name).ToList().IndexOf(t) + 1;
+            string name = n > 1 ? t.name + "#" + n : t.name;
+            return t.parent == null ? name : PathOf(t.parent) + "/" + name;
+        }
 
         bool IsClosedPopup(GameObject go)
         {
             return popups.Contains(go) && go.GetComponent<Animator>().lastPlayed != "PopupOpen";
         }
 
-        // Prints the screen: every active Text with its path, and each popup's last animator state.
+        // Prints the screen: every active Text and Toggle with its path, and each popup's last animator state.
         public void Show()
         {
             output.WriteLine("scene " + Engine.sceneName);
@@ -140,6 +192,8 @@ namespace Player
             if (!go.activeInHierarchy || IsClosedPopup(go)) return;
             Text text = go.GetComponent<Text>();
             if (text != null && text.text != "") output.WriteLine("  " + PathOf(go.transform) + " = " + text.text);
+            Toggle toggle = go.GetComponent<Toggle>();
+            if (toggle != null) output.WriteLine("  " + PathOf(go.transform) + " = " + (toggle.isOn ? "on" : "off"));
             foreach (Transform child in go.transform) ShowTexts(child.gameObject);
         }
     }

@@ -22,6 +22,7 @@ namespace Player
             st.loadedGui = Hidden(transition, "Loaded");
             st.posterGui = Hidden(transition, "Poster");
             st.gameHints = new[] { Hidden(transition, "Hints/Controls"), Hidden(transition, "Hints/Nitro") };
+            Btn(transition, "BtnMenu", st, "GoToMenu");
             Root("Splash", true, typeof(SplashScreen)).GetComponent<SplashScreen>().mainSceneName = "Menu";
         }
 
@@ -51,6 +52,8 @@ namespace Player
             guiCam.depth = 2;
 
             menu.carsList = carsList;
+            foreach (Transform car in carsList.transform.Find("Canvas/Scroll View/Content"))
+                car.gameObject.AddComponent<Button>().onClick.AddPersistentListener(menu, "SelectCar", car.gameObject);
             menu.carShow = carShow;
             menu.invisibleMat = new Material("Invisible");
             menu.googlePlusTexture = BlankSprite();
@@ -270,8 +273,8 @@ namespace Player
             Node(finished, "prize");
             Node(finished, "coin");
             Node(finished, "check");
-            Btn(game, "BtnGas", menu, "BtnGasDown");
-            Btn(game, "BtnBreak", menu, "BtnBreakDown");
+            Held(game, "BtnGas", menu, "BtnGasDown", "BtnGasUp");
+            Held(game, "BtnBreak", menu, "BtnBreakDown", "BtnBreakUp");
             Btn(game, "BtnPause", menu, "BtnPause");
             game.SetActive(false);
 
@@ -322,9 +325,20 @@ namespace Player
         static GameObject Popup(GameObject parent, Host host, string name, params Type[] components)
         {
             GameObject popup = Node(parent, name, components);
-            popup.AddComponent<Animator>();
+            popup.AddComponent<Animator>().clips = PopupClips;
             host.popups.Add(popup);
             return popup;
+        }
+
+        // As the game's clips do: PopupOpen shows the Popup child and sets the CanvasGroup's alpha to 1, PopupClose the reverse.
+        static void PopupClips(Animator animator, string state)
+        {
+            if (state != "PopupOpen" && state != "PopupClose") return;
+            bool open = state == "PopupOpen";
+            Transform inside = animator.transform.Find("Popup");
+            if (inside != null) inside.gameObject.SetActive(open);
+            CanvasGroup group = animator.GetComponent<CanvasGroup>();
+            if (group != null) group.alpha = open ? 1f : 0f;
         }
 
         static ContinueBox ContinueBox(GameObject popups, Host host)

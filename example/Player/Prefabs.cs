@@ -91,7 +91,7 @@ namespace Player
             return car;
         }
 
-        // Moving traffic: a solid collider and a larger trigger sensor on one object.
+        // Moving traffic: a solid collider and a larger trigger sensor on one object, under half the lane spacing so it senses its own lane only.
         public static GameObject Traffic(string name, VehicleTypes type)
         {
             return Engine.Prefab(() =>
@@ -103,7 +103,7 @@ namespace Player
                 car.horn = new AudioClip("horn");
                 t.AddComponent<Rigidbody>();
                 Sphere(t, 1f);
-                Sphere(t, 3f, true);
+                Sphere(t, 2.4f, true);
                 Sound(t, "traffic").loop = true;
                 Node(t, "shadow_left");
                 Node(t, "shadow_right");

@@ -239,7 +239,11 @@ namespace CyreRa
 
     public static class Sharing
     {
-        public static bool IsAppInstalled(string package) { return false; }
+        static readonly HashSet<string> installed = new HashSet<string>();
+
+        // Host-facing: the player installs an app on the device.
+        public static void Install(string package) { installed.Add(package); }
+        public static bool IsAppInstalled(string package) { return installed.Contains(package); }
         public static bool isMethodAvailable(SharingMethod method) { return method == SharingMethod.EMAIL; }
         public static void EmailInvite(string subject, string text) { Engine.Out.WriteLine("Invite e-mail: " + subject + " | " + text); }
         public static void PlusOne(string url) { Engine.Out.WriteLine("PlusOne: " + url); }

@@ -70,8 +70,11 @@ namespace UnityEngine
         readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
         public string lastPlayed { get; private set; }
 
-        public void Play(string stateName) { lastPlayed = stateName; }
-        public void Play(string stateName, int layer, float normalizedTime) { lastPlayed = stateName; }
+        // Host-facing: what the controller's clips do to the hierarchy when a state plays.
+        public Action<Animator, string> clips;
+
+        public void Play(string stateName) { lastPlayed = stateName; clips?.Invoke(this, stateName); }
+        public void Play(string stateName, int layer, float normalizedTime) { Play(stateName); }
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
     }

@@ -26,6 +26,12 @@ namespace UnityEngine.Events
             persistentCalls.Add(new PersistentCall { target = target, method = method, argument = argument });
         }
 
+        // Host-facing: the calls set up in the scene, as target, method name and fixed argument.
+        public IEnumerable<(Object target, string method, object argument)> PersistentCalls()
+        {
+            return persistentCalls.Select(c => (c.target, c.method, c.argument));
+        }
+
         protected void InvokePersistent(object dynamicArgument, bool hasDynamic)
         {
             foreach (PersistentCall call in persistentCalls.ToList())

@@ -13,7 +13,7 @@ public class AccountTests
         Assert.Equal("Play Games Player", play.Text("MenuGUI/Header/GooglePlus/Label"));
         Assert.True(play.Active("MenuGUI/Header/GooglePlus/Logout"));
         PlayCenter.UnlockAchievement("ACHIEVEMENT_SCORE_7_ID");
-        play.Do("call MenuManager BtnAchievements", "call MenuManager BtnLeaderBoard", "call MenuManager BtnGPGMissions");
+        play.Do("call MenuManager OnMenuButtonToggle true", "call MenuManager BtnAchievements", "call MenuManager BtnLeaderBoard", "call MenuManager BtnGPGMissions");
         Assert.Contains("Play Games Achievements:\n  ACHIEVEMENT_SCORE_7_ID", play.output.ToString().Replace("\r", ""));
         play.Do("call PGS ClaimQuestMilestone {\"wincoins\":\"100\",\"wintickets\":\"2\"}");
         Assert.Equal("+100<color=#FED518>©</color>", play.Text("MenuGUI/Popups/PrizeBox/Message"));
@@ -31,14 +31,13 @@ public class AccountTests
     public void SettingsTogglesAndLanguageChangeTheGame()
     {
         using Play play = new Play();
-        play.Home().Do("call MenuManager BtnSettings");
-        play.Find("MenuGUI/Popups/Settings/Popup/Sounds").GetComponent<UnityEngine.UI.Toggle>().isOn = false;
+        play.Home().Do("call MenuManager OnMenuButtonToggle true", "call MenuManager BtnSettings", "click MenuGUI/Popups/Settings/Popup/Sounds");
         Assert.False(SoundManager.ins.sounds);
         Assert.False(UserPrefs.GetBool("Music", true));
         Assert.False(play.Find("MenuGUI").GetComponent<AudioSource>().isPlaying);
-        play.Find("MenuGUI/Popups/Settings/Popup/Notifications").GetComponent<UnityEngine.UI.Toggle>().isOn = false;
+        play.Do("click MenuGUI/Popups/Settings/Popup/Notifications");
         Assert.Empty(Notification.Scheduled);
-        play.Find("MenuGUI/Popups/Settings/Popup/LangList").GetComponent<UnityEngine.UI.Dropdown>().value = 1;
+        play.Do("call SettingManager OnLanguageChanged 1");
         Assert.Equal("Turkish", play.Text("MenuGUI/Popups/Settings/Popup/Language"));
         Assert.Equal("Sarı Taksi ile 2 yolcu taşı", MissionsManager.instance.GetMissionById(1).title);
         play.Do("wait 0.3");
@@ -49,7 +48,7 @@ public class AccountTests
     public void ASavedGameLoadsBackAfterConfirmation()
     {
         using Play play = new Play();
-        play.Home().Do("call MenuManager BtnGoogleLogin", "call MenuManager BtnSettings", "call SettingManager SaveGame");
+        play.Home().Do("call MenuManager BtnGoogleLogin", "call MenuManager OnMenuButtonToggle true", "call MenuManager BtnSettings", "call SettingManager SaveGame");
         Assert.Equal("Game saved. Load a saved game now?", play.Message);
         play.Do("call MessageBox BtnCancel", "call MenuManager BtnWatchAndEarnClicked");
         Assert.Equal(50, UserPrefs.GetInt("PlayerCoin"));
@@ -66,7 +65,7 @@ public class AccountTests
     public void LoadingWithNoSaveFails()
     {
         using Play play = new Play();
-        play.Home().Do("call MenuManager BtnGoogleLogin", "call SettingManager LoadGame", "wait 0.1");
+        play.Home().Do("call MenuManager BtnGoogleLogin", "call MenuManager OnMenuButtonToggle true", "call MenuManager BtnSettings", "call SettingManager LoadGame", "wait 0.1");
         Assert.Equal("The game could not be loaded", play.Message);
     }
 

@@ -7,7 +7,8 @@ public class ComponentTests
     public void SmallComponentsAnimateFollowAndShowTheBalloon()
     {
         using Play play = new Play(before: p => UserPrefs.SetInt("FarmBestScore", 1));
-        play.Home().Do("call MenuManager PlayGame Farm");
+        play.Home();
+        MenuManager.ins.PlayGame(Maps.Farm);
         Assert.True(play.Find("MenuGUI/Loading/Spinner").GetComponent<AnimPlay>().isPlaying);
         play.Do("wait 0.1", "call MenuManager BtnHideTutorial");
         Quaternion turned = GameObject.Find("Windmill").transform.localRotation;

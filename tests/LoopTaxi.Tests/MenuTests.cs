@@ -36,12 +36,12 @@ public class MenuTests
         Assert.Equal("Transport 2 passengers with the Yellow Taxi", list.GetChild(0).Find("title").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal("Level 1 Missions", play.Text("MenuGUI/Missions/Title"));
         UserPrefs.SetBool("missFinish1", true);
-        play.Do("call MenuManager BtnHome", "call MenuManager BtnPlay");
+        play.Do("key Escape", "call MenuManager BtnPlay");
         Assert.True(list.GetChild(0).Find("check").gameObject.activeSelf);
         Assert.False(list.GetChild(1).Find("check").gameObject.activeSelf);
         UserPrefs.SetBool("missFinish2", true);
         UserPrefs.SetBool("missFinish3", true);
-        play.Do("call MenuManager BtnHome", "call MenuManager BtnPlay");
+        play.Do("key Escape", "call MenuManager BtnPlay");
         Assert.Equal(2, MainManager.playerLevel);
         Assert.Equal("Level 2 Missions", play.Text("MenuGUI/Missions/Title"));
     }
@@ -54,7 +54,7 @@ public class MenuTests
         Assert.True(play.Active("MenuGUI/Maps/City/BtnPlay"));
         Assert.True(play.Active("MenuGUI/Maps/Upstate/lock"));
         Assert.Equal("Level 3", play.Text("MenuGUI/Maps/Upstate/BtnBuy/Label"));
-        play.Do("call MenuManager BtnUpstate");
+        play.Do("call MenuManager PlayMap Upstate");
         Assert.Equal("This map opens at level 3", play.Message);
         play.Do("call MessageBox BtnOk", "call MenuManager BtnCity", "wait 0.1");
         Assert.Equal("City", Application.loadedLevelName);
@@ -68,8 +68,8 @@ public class MenuTests
         Assert.True(play.Active("MenuGUI/Missions"));
         play.Do("key Escape", "key Escape");
         Assert.Equal("PopupOpen", play.Popup("MenuGUI/Popups/Exit/ExitBoxGui"));
-        play.Do("call ExitBox GotoApp MenuGUI/Popups/Exit/ExitBoxGui/FreeGames/Apps/newItem");
-        Assert.Contains("OpenURL market://details?id=com.example.parking", play.output.ToString());
+        play.Do("call ExitBox GotoApp MenuGUI/Popups/Exit/ExitBoxGui/FreeGames/Apps/newItem#2");
+        Assert.Contains("OpenURL market://details?id=com.example.bus", play.output.ToString());
         play.Do("call ExitBox BtnYes");
         Assert.True(Engine.quitRequested);
     }
@@ -78,7 +78,7 @@ public class MenuTests
     public void DropUpMenuAndFooterButtonsOpenTheirPopups()
     {
         using Play play = new Play();
-        play.Home().Do("call MenuManager OnMenuButtonToggle true");
+        play.Home().Do("click MenuGUI/DropUpMenu/BtnMenu");
         Assert.True(play.Active("MenuGUI/DropUpMenu/BtnMenu/buttonsPanel"));
         Assert.True(play.Active("MenuGUI/DropUpMenuBg"));
         play.Do("call MenuManager BtnMoreGames", "call MenuManager BtnStats", "call MenuManager BtnSettings",

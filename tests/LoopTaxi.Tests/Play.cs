@@ -65,10 +65,11 @@ public sealed class Play : IDisposable
     public string Popup(string path) { return Find(path).GetComponent<Animator>().lastPlayed; }
     public string Message { get { return Popup("MenuGUI/Popups/MessageBox") == "PopupOpen" ? Text("MenuGUI/Popups/MessageBox/Popup/Text") : null; } }
 
-    // Starts a round on the map and hides the tutorial.
+    // Starts a round on the map, as the maps page does, and hides the tutorial.
     public Play Round(string map = "City")
     {
-        Do("call MenuManager PlayGame " + map, "wait 0.1");
+        MenuManager.ins.PlayGame(Enum.Parse<Maps>(map));
+        Do("wait 0.1");
         if (Active("MenuGUI/Tutorial")) Do("call MenuManager BtnHideTutorial");
         return this;
     }
@@ -90,8 +91,9 @@ public sealed class Play : IDisposable
         if (car.currentLane < 0) return true;
         RoadLane lane = GameManager.ins.lanes[car.currentLane];
         float x = car.transform.position.x;
-        return UnityEngine.Object.FindObjectsOfType<TrafficCar>().Where(t => t.lane == lane)
-            .All(t => { float ahead = (x - t.transform.position.x) * (lane.rightToLeft ? -1 : 1); return ahead < -3f || ahead > (t.driving ? t.speed * 0.6f + 4f : 3f); });
+        var cars = UnityEngine.Object.FindObjectsOfType<TrafficCar>().Where(t => t.lane == lane).Select(t => (t.transform, t.driving, t.speed))
+            .Concat(UnityEngine.Object.FindObjectsOfType<SpeedyCar>().Where(s => s.lane == lane).Select(s => (s.transform, s.driving, s.speed)));
+        return cars.All(t => { float ahead = (x - t.transform.position.x) * (lane.rightToLeft ? -1 : 1); return ahead < -3f || ahead > (t.driving ? t.speed * 0.6f + 4f : 3f); });
     }
 
     public void Dispose()

@@ -10,10 +10,9 @@ public class RewardTests
         using Play play = new Play(before: p => UserPrefs.SetBool("missFinish2", true));
         play.Home().Do("call MenuManager BtnHome");
         Assert.Equal("1", play.Text("MenuGUI/Footer/Buttons/BtnMissions/Count/count"));
-        play.Do("call MenuManager BtnMissions");
+        play.Do("call MenuManager BtnMissions", "show", "click MenuGUI/Popups/MissionsPopup/Scroll/Content/MissionPanelItem(Clone)#2/AreaRight/buttonCollect");
+        Assert.Contains("MissionPanelItem(Clone)#2/title = Collect 1 nitro items", play.output.ToString());
         Transform second = play.Find("MenuGUI/Popups/MissionsPopup/Scroll/Content").transform.GetChild(1);
-        Assert.True(second.Find("AreaRight/buttonCollect").gameObject.activeSelf);
-        second.Find("AreaRight/buttonCollect").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Assert.Equal(50, MainManager.playerCoin);
         Assert.True(second.Find("AreaRight/iconCheck").gameObject.activeSelf);
         Assert.False(play.Active("MenuGUI/Footer/Buttons/BtnMissions/Count"));
@@ -43,7 +42,7 @@ public class RewardTests
         using Play play = new Play();
         StatsManager.ins.SetScore(Maps.City, 4);
         StatsManager.ins.SetScore(Maps.City, 2);
-        play.Home().Do("call MenuManager BtnStats");
+        play.Home().Do("call MenuManager OnMenuButtonToggle true", "call MenuManager BtnStats");
         Assert.Equal(("4", "2"), (play.Text("MenuGUI/Popups/Stats/Bars/Bar5/Score"), play.Text("MenuGUI/Popups/Stats/Bars/Bar6/Score")));
         Assert.Equal(0.5f, StatsManager.ins.bars[6].value);
         Assert.Equal(("City", "4", "2"), (play.Text("MenuGUI/Popups/Stats/MapName"), play.Text("MenuGUI/Popups/Stats/BestScore"), play.Text("MenuGUI/Popups/Stats/TotalPlay")));
@@ -63,7 +62,7 @@ public class RewardTests
         for (int i = 0; i < 9 && !PrizeBox.ins.popupState; i++) play.Do("call FindManager BtnPrize MenuGUI/Popups/FindGame/Popup/Boxes/Box" + i, "wait 2.1");
         Assert.True(PrizeBox.ins.popupState);
         Assert.Equal(1, MainManager.playerTicket);
-        play.Do("call PrizeBox Close");
+        play.Do("key Escape");
         MainManager.playerTicket = 0;
         play.Do("call FindManager BtnPrize MenuGUI/Popups/FindGame/Popup/Boxes/Box0");
         Assert.Equal("Not enough tickets. Go to the store?", play.Message);
@@ -98,9 +97,9 @@ public class RewardTests
         play.Do("wait 3.1");
         Assert.Equal(3, MainManager.playerTicket);
         Assert.Equal(60, UserPrefs.GetInt("BoxTimePeriod" + DateTime.Today));
-        play.Do("call MenuManager BtnGift");
+        MenuManager.ins.BtnGift();
         Assert.Equal(120, UserPrefs.GetInt("BoxTimePeriod" + DateTime.Today));
-        play.Do("call MenuManager BtnRate");
+        MenuManager.ins.BtnRate();
         Assert.Contains("OpenURL market://details?id=com.example.looptaxi", play.output.ToString());
     }
 }

@@ -8,7 +8,7 @@ public class RoundTests
     public void PassengersBoardAtLoadAndPayAtGoal()
     {
         using Play play = new Play();
-        play.Home().Do("call MenuManager BtnCity").Round();
+        play.Home().Do("call MenuManager BtnPlay", "call MenuManager BtnMissionsPlay", "call MenuManager BtnCity").Round();
         Assert.Equal("City", Application.loadedLevelName);
         Assert.NotNull(GameObject.Find("TaxiYellow(Clone)"));
         play.Drive(() => CarController.ins.GetComponentsInChildren<People>().Length > 0);
@@ -25,21 +25,28 @@ public class RoundTests
 public class TrafficTests
 {
     [Fact]
-    public void PedestriansTurnTheirLanesRedThenYellowThenGreenAndTrafficStops()
+    public void PedestriansTurnTheirLanesRedThenYellowThenGreenAndTrafficWaitsForGreen()
     {
         using Play play = new Play();
         play.Home().Round();
         RoadLane lane = GameManager.ins.lanes[0];
         var seen = new System.Collections.Generic.List<LaneState>();
-        bool stoppedAtRed = false;
-        for (int i = 0; i < 500 && !(seen.Contains(LaneState.YellowLight) && lane.state == LaneState.Open); i++)
+        var waiting = new System.Collections.Generic.HashSet<TrafficCar>();
+        bool stoppedAtRed = false, ranRed = false;
+        for (int i = 0; i < 500 && !(seen.Contains(LaneState.YellowLight) && lane.state == LaneState.Open && Time.time > 30f); i++)
         {
             play.Do("wait 0.1");
             if (seen.Count == 0 || seen.Last() != lane.state) seen.Add(lane.state);
             stoppedAtRed |= lane.state == LaneState.RedLight && lane.cars.Any(c => !c.driving);
+            foreach (RoadLane road in GameManager.ins.lanes)
+                foreach (TrafficCar car in road.cars)
+                    if (road.state == LaneState.Open) waiting.Remove(car);
+                    else if (!car.driving) waiting.Add(car);
+                    else ranRed |= waiting.Contains(car);
         }
         Assert.Equal(new[] { LaneState.Open, LaneState.RedLight, LaneState.YellowLight, LaneState.Open }, seen.Take(4));
         Assert.True(stoppedAtRed);
+        Assert.False(ranRed);
     }
 
     [Fact]
@@ -106,10 +113,10 @@ public class TrafficTests
     public void TheTutorialShowsOnTheFirstRoundOnly()
     {
         using Play play = new Play();
-        play.Home().Do("call MenuManager BtnCity", "wait 0.1");
+        play.Home().Do("call MenuManager BtnPlay", "call MenuManager BtnMissionsPlay", "call MenuManager BtnCity", "wait 0.1");
         Assert.True(play.Active("MenuGUI/Tutorial"));
         Assert.Equal(0f, Time.timeScale);
-        play.Do("call MenuManager BtnHideTutorial", "call MenuManager BtnReplay", "wait 0.1");
+        play.Do("call MenuManager BtnHideTutorial", "call MenuManager BtnPause", "call MenuManager BtnHome", "call MenuManager BtnPlay", "call MenuManager BtnMissionsPlay", "call MenuManager BtnCity", "wait 0.1");
         Assert.False(play.Active("MenuGUI/Tutorial"));
         Assert.True(UserPrefs.GetBool("TutorialShowed"));
     }

@@ -154,17 +154,17 @@ public class DailyBonusTests
     {
         using Play play = new Play();
         Due(0);
-        play.Do("call DailyBonus BtnReward");
+        play.Do("call MenuManager BtnDailyBonus", "call DailyBonus BtnReward");
         Due(0);
-        play.Do("call DailyBonus BtnReward");
+        play.Do("call MenuManager BtnDailyBonus", "call DailyBonus BtnReward");
         Assert.Equal(2, UserPrefs.GetInt("LastBonusDay"));
         Assert.Equal((150, 4), (MainManager.playerCoin, MainManager.playerTicket));
         Due(1);
-        play.Do("call DailyBonus BtnReward");
-        Assert.Equal(2, UserPrefs.GetInt("LastBonusDay"));
+        play.Do("call MenuManager BtnDailyBonus");
+        Assert.False(play.Active("MenuGUI/Popups/DailyBonus/BtnReward"));
         Assert.Equal(Colors.white, play.Find("MenuGUI/Footer/Buttons/BtnDailyBonus").GetComponent<UnityEngine.UI.Button>().colors.normalColor);
         Due(-1);
-        play.Do("call DailyBonus BtnReward");
+        play.Do("call MenuManager BtnDailyBonus", "call DailyBonus BtnReward");
         Assert.Equal(1, UserPrefs.GetInt("LastBonusDay"));
         Assert.Equal((150, 5), (MainManager.playerCoin, MainManager.playerTicket));
     }
@@ -217,8 +217,8 @@ public class BackButtonTests
     public void BackClosesTheTopPopupInOrderThenStepsBackAPage()
     {
         using Play play = new Play();
-        play.Home().Do("call MenuManager BtnPlay", "call MenuManager BtnStats", "call BonusGamesManager Show", "call MenuManager BtnMissions",
-            "call MenuManager BtnSettings", "call MenuManager BtnStoreCoins", "call MenuManager BtnDailyBonus");
+        play.Home().Do("call MenuManager OnMenuButtonToggle true", "call MenuManager BtnStats", "call BonusGamesManager Show", "call MenuManager BtnMissions",
+            "call MenuManager BtnSettings", "call MenuManager BtnStoreCoins", "call MenuManager BtnDailyBonus", "call MenuManager BtnPlay");
         MessageBox.Show("hello", MessageBoxTypes.OnlyOk);
         string[] order = { "MessageBox", "DailyBonus", "Store", "Settings", "MissionsPopup", "BonusGames", "Stats" };
         foreach (string popup in order)

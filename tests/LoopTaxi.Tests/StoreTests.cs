@@ -24,7 +24,10 @@ public class StoreTests
         Assert.Equal(100, MainManager.playerCoin);
         Assert.True(UserPrefs.GetBool("TaxiGreen_Avaiable"));
         Assert.Equal("TaxiGreen", UserPrefs.GetString("CurrentCar"));
-        play.Do("call MenuManager GotoCar Police", "call MenuManager BtnCarBuy");
+        MenuManager.ins.GotoCar("Police");
+        play.Do("call MenuManager UnlockCarProduct car_police", "call MenuManager BtnCarBuy");
+        Assert.Contains("no control calls MenuManager.UnlockCarProduct", play.output.ToString());
+        Assert.False(UserPrefs.GetBool("Police_Avaiable"));
         Assert.Equal("The purchase failed", play.Message);
         play.Do("call MessageBox BtnOk", "call MenuManager ChangeCarFilter 2", "call CarGrid Centered CarsList/Scroll View/UIGrid/TaxiPink", "wait 0.2");
         Assert.Equal("Pink Taxi", play.Text("MenuGUI/Cars/CarName"));
@@ -59,7 +62,7 @@ public class StoreTests
     {
         using Play play = new Play();
         int closedWith = -1;
-        play.Home().Do("call MenuManager BtnStoreCoins", "call StoreManager ChangeList Free", "call StoreManager BtnRate", "pause", "resume");
+        play.Home().Do("call MenuManager BtnStoreCoins", "click MenuGUI/Popups/Store/Tabs/TabFree", "call StoreManager BtnRate", "pause", "resume");
         Assert.Equal("The process failed", play.Message);
         play.Do("call MessageBox BtnOk", "call StoreManager BtnRate", "pause", "wait 3.5", "resume");
         Assert.Equal(100, MainManager.playerCoin);
@@ -72,9 +75,12 @@ public class StoreTests
         play.Do("call MessageBox BtnOk", "call StoreManager BtnGameOffers MenuGUI/Popups/Store/FreeList/offer_bus", "pause", "resume");
         Assert.Contains("OpenURL market://details?id=com.example.bus", play.output.ToString());
         Assert.Equal("The process failed", play.Message);
+        play.Do("call MessageBox BtnOk", "call StoreManager BtnGameOffers MenuGUI/Popups/Store/FreeList/offer_bus", "pause", "install com.example.bus", "resume");
+        Assert.Equal(650, MainManager.playerCoin);
+        Assert.Null(play.Find("MenuGUI/Popups/Store/FreeList/offer_bus"));
         StoreManager.closingStoreManagerEvent += (coins, tickets) => closedWith = coins;
         play.Do("call MessageBox BtnOk", "call StoreManager Close");
-        Assert.Equal(350, closedWith);
+        Assert.Equal(650, closedWith);
     }
 
     [Fact]
@@ -84,11 +90,12 @@ public class StoreTests
         play.Home().Do("call MenuManager BtnWatchAndEarnClicked");
         Assert.Equal(50, MainManager.playerCoin);
         Security.coin = 30;
-        play.Do("call MenuManager GameOver", "call MenuManager BtnWatchAndEarnClickedGameOver");
+        MenuManager.ins.GameOver();
+        play.Do("call MenuManager BtnWatchAndEarnClickedGameOver");
         Assert.Equal(50 + 30 + 30, MainManager.playerCoin);
         Assert.Equal("You collected 60<color=#FED518>©</color>", play.Message);
         UserPrefs.SetBool("missFinish1", true);
-        play.Do("call MessageBox BtnOk", "call MenuManager BtnMissions",
+        play.Do("call MessageBox BtnOk", "call MenuManager BtnHome", "call MenuManager BtnMissions",
             "click MenuGUI/Popups/MissionsPopup/Scroll/Content/MissionPanelItem(Clone)/AreaRight/buttonWatchAndEarn");
         Assert.Equal(110 + 100, MainManager.playerCoin);
         Assert.True(MissionsManager.instance.GetMissionById(1).isCollected);
