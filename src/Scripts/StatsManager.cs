@@ -46,7 +46,7 @@ public class StatsManager : MonoBehaviour {
 		} 
 		totalPlay.text = UserPrefs.GetInt(currentMap.ToString() + "TotalPlay", 0).ToString ();
 		bestScore.text = UserPrefs.GetInt(currentMap.ToString() + "BestScore", 0).ToString();
-		dailyScore.text = UserPrefs.GetInt(currentMap.ToString() + "DailyScore", 0).ToString();
+		dailyScore.text = GetDailyScore(currentMap).ToString();
 		mapName.text = LocalizationManager.GetTranslation(currentMap.ToString());
 	}
 

@@ -75,6 +75,15 @@ public class MenuTests
     }
 
     [Fact]
+    public void TheExitBoxListsEachAppOnceWhenTheSettingsArriveAgain()
+    {
+        using Play play = new Play();
+        play.Relaunch();
+        Transform apps = play.Find("MenuGUI/Popups/Exit/ExitBoxGui/FreeGames/Apps").transform;
+        Assert.Equal(OnlineSettings.ins.settings.exitApps.Count, apps.Cast<Transform>().Count(t => t.name == "newItem"));
+    }
+
+    [Fact]
     public void DropUpMenuAndFooterButtonsOpenTheirPopups()
     {
         using Play play = new Play();

@@ -73,6 +73,24 @@ public class RewardTests
     }
 
     [Fact]
+    public void TwentyFindGamesInARowEachEndWithAPrize()
+    {
+        using Play play = new Play();
+        MainManager.playerTicket = 20;
+        play.Home().Do("call BonusGamesManager Show", "call BonusGamesManager BtnBonusFind", "wait 0.2");
+        bool done = System.Threading.Tasks.Task.Run(() =>
+        {
+            for (int game = 0; game < 20; game++)
+            {
+                for (int i = 0; i < 9 && !PrizeBox.ins.popupState; i++) play.Do("call FindManager BtnPrize MenuGUI/Popups/FindGame/Popup/Boxes/Box" + i, "wait 2.1");
+                Assert.True(PrizeBox.ins.popupState);
+                play.Do("key Escape");
+            }
+        }).Wait(TimeSpan.FromSeconds(60));
+        Assert.True(done);
+    }
+
+    [Fact]
     public void ACarPrizeUnlocksTheCarAndOkShowsItOnTheCarsPage()
     {
         using Play play = new Play();

@@ -70,6 +70,21 @@ public class TrafficTests
     }
 
     [Fact]
+    public void BonusesKeepComingAfterEachStopHasHeldOne()
+    {
+        using Play play = new Play();
+        play.Home().Round();
+        int stops = GameManager.ins.carPos.transform.Cast<Transform>().Count(t => t.name == "Stop");
+        var seen = new System.Collections.Generic.HashSet<BonusScript>();
+        for (int i = 0; i < 240 && seen.Count <= stops; i++)
+        {
+            play.Do("wait 0.5");
+            seen.UnionWith(Object.FindObjectsOfType<BonusScript>());
+        }
+        Assert.True(seen.Count > stops);
+    }
+
+    [Fact]
     public void ACrashEndsTheRunWithTheGameOverPage()
     {
         using Play play = new Play();

@@ -143,6 +143,16 @@ public class StatsTests
         Assert.Equal((10, 3), (StatsManager.ins.GetHighScore(Maps.City), StatsManager.ins.GetDailyScore(Maps.City)));
         Assert.Equal(0, StatsManager.ins.GetHighScore(Maps.Upstate));
     }
+
+    [Fact]
+    public void ThePopupShowsTodaysScoreAfterADayChange()
+    {
+        using Play play = new Play();
+        StatsManager.ins.SetScore(Maps.City, 5);
+        UserPrefs.SetString("Today", DateTime.Today.AddDays(-1).ToString());
+        play.Home().Do("call MenuManager OnMenuButtonToggle true", "call MenuManager BtnStats");
+        Assert.Equal("0", play.Text("MenuGUI/Popups/Stats/DailyScore"));
+    }
 }
 
 public class DailyBonusTests

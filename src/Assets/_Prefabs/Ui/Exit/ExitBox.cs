@@ -37,6 +37,10 @@ public class ExitBox : MonoBehaviour {
 	}
 
 	void SettingsChanged () {
+		foreach (Transform row in appItem.transform.parent) {
+			if (row.name == "newItem")
+				Destroy (row.gameObject);
+		}
 		if (OnlineSettings.ins.settings.exitApps != null) {
 			foreach (ExitApp appItem2 in OnlineSettings.ins.settings.exitApps) {
 				GameObject daddyObject = (GameObject)Instantiate (appItem);

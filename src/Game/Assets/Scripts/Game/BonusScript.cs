@@ -17,14 +17,14 @@ public class BonusScript : MonoBehaviour
         if (Time.time - timer > lifeTime)
         {
             state = false;
-            gameObject.SetActive(false);
+            Destroy(gameObject);
         }
     }
     void OnTriggerEnter(Collider other)
     {
         if (other.tag == "Car" && state)
         {
-            gameObject.SetActive(false);
+            Destroy(gameObject);
             state = false;
             GameManager.ins.GetBonus(bonusType);
         }

@@ -22,6 +22,7 @@ public class FindManager : MonoBehaviour
     Animator anim;
 
     List<PrizeItem> sessionPrizes;
+    int[] weights;
 
     bool rotating;
     bool gameReady;
@@ -180,9 +181,13 @@ public class FindManager : MonoBehaviour
     public List<PrizeItem> ChooseWinningPiece(int count)
     {
         List<PrizeItem> tempPrizes = new List<PrizeItem>();
+        if (weights == null)
+        {
+            weights = System.Array.ConvertAll(prizeItems, item => item.percent);
+        }
         for (int i = 0; i < prizeItems.Length; i++)
         {
-            for (int j = 0; j < prizeItems[i].percent; j++)
+            for (int j = 0; j < weights[i]; j++)
             {
                 tempPrizes.Add(prizeItems[i]);
             }
