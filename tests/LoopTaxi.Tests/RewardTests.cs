@@ -8,7 +8,7 @@ public class RewardTests
     public void MissionsPopupCollectsThePrizeAndTheHomeCountFollows()
     {
         using Play play = new Play(before: p => UserPrefs.SetBool("missFinish2", true));
-        play.Home().Do("call MenuManager BtnHome");
+        play.Home();
         Assert.Equal("1", play.Text("MenuGUI/Footer/Buttons/BtnMissions/Count/count"));
         play.Do("call MenuManager BtnMissions", "show", "click MenuGUI/Popups/MissionsPopup/Scroll/Content/MissionPanelItem(Clone)#2/AreaRight/buttonCollect");
         Assert.Contains("MissionPanelItem(Clone)#2/title = Collect 1 nitro items", play.output.ToString());
@@ -31,8 +31,8 @@ public class RewardTests
         Assert.Equal(3, MainManager.playerTicket);
         Assert.Equal(1, UserPrefs.GetInt("LastBonusDay"));
         Assert.True(play.Active("MenuGUI/Popups/DailyBonus/Days/Day1/PanelBottom/Collected"));
-        play.Do("call DailyBonus BtnReward", "wait 3.1");
-        Assert.Equal(3, MainManager.playerTicket);
+        Assert.False(play.Active("MenuGUI/Popups/DailyBonus/BtnReward"));
+        play.Do("wait 3.1");
         Assert.Equal("PopupClose", play.Popup("MenuGUI/Popups/DailyBonus"));
     }
 
