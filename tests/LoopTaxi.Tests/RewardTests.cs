@@ -4,6 +4,12 @@ using Xunit;
 
 public class RewardTests
 {
+    // Taps the boxes in turn until three of a prize win it; nine boxes always hold three of one of the four prizes.
+    static void WinAFindGame(Play play)
+    {
+        for (int i = 0; i < 9 && !PrizeBox.ins.popupState; i++) play.Do("call FindManager BtnPrize MenuGUI/Popups/FindGame/Popup/Boxes/Box" + i, "wait 2.1");
+    }
+
     [Fact]
     public void MissionsPopupCollectsThePrizeAndTheHomeCountFollows()
     {
@@ -59,7 +65,7 @@ public class RewardTests
         play.Home().Do("call BonusGamesManager Show", "call BonusGamesManager BtnBonusFind", "wait 0.2");
         Assert.Equal("PopupOpen", play.Popup("MenuGUI/Popups/FindGame"));
         Assert.Equal("<color=#5bac2f>®</color>2", play.Text("MenuGUI/Popups/FindGame/Popup/Tickets"));
-        for (int i = 0; i < 9 && !PrizeBox.ins.popupState; i++) play.Do("call FindManager BtnPrize MenuGUI/Popups/FindGame/Popup/Boxes/Box" + i, "wait 2.1");
+        WinAFindGame(play);
         Assert.True(PrizeBox.ins.popupState);
         Assert.Equal(1, MainManager.playerTicket);
         play.Do("key Escape");
@@ -82,7 +88,7 @@ public class RewardTests
         {
             for (int game = 0; game < 20; game++)
             {
-                for (int i = 0; i < 9 && !PrizeBox.ins.popupState; i++) play.Do("call FindManager BtnPrize MenuGUI/Popups/FindGame/Popup/Boxes/Box" + i, "wait 2.1");
+                WinAFindGame(play);
                 Assert.True(PrizeBox.ins.popupState);
                 play.Do("key Escape");
             }
