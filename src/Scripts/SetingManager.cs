@@ -159,7 +159,7 @@ public class SettingManager : MonoBehaviour {
 			data.dataVersion = dataVersion;
 			data.playerName = UserPrefs.GetString ("PlayerName", string.Empty);
 			data.playerCoin = UserPrefs.GetInt ("PlayerCoin", 0);
-			data.playerTicket = UserPrefs.GetInt ("PlayerTicket", 0);
+			data.playerTicket = UserPrefs.GetInt ("PlayerTicket", 2);
 			data.adsHide = UserPrefs.GetBool ("AdsHide", false);
 
 			//Maps

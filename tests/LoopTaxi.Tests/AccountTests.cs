@@ -56,6 +56,7 @@ public class AccountTests
         Assert.Equal("Warning\nYour current game will be replaced. Load?", play.Message);
         play.Do("call MessageBox BtnOk", "wait 0.6");
         Assert.Equal(0, UserPrefs.GetInt("PlayerCoin", -1));
+        Assert.Equal(2, UserPrefs.GetInt("PlayerTicket", -1));
         Assert.Equal("Game loaded\nRestart the game to go on", play.Message);
         play.Do("call MessageBox BtnOk");
         Assert.True(Engine.quitRequested);
