@@ -268,7 +268,8 @@ namespace Player
             menu.addCoin = Label(game, "Coins/Add");
             menu.addCoinAnim = menu.addCoin.gameObject.AddComponent<Animation>();
             menu.airportTimer = Label(game, "AirportTimer");
-            GameObject finished = Node(game, "MissionFinished", typeof(Animator));
+            GameObject finished = Node(game, "MissionFinished");
+            finished.AddComponent<Animator>().clips = MissionFinishedClips;
             Label(finished, "title");
             Node(finished, "prize");
             Node(finished, "coin");
@@ -339,6 +340,15 @@ namespace Player
             if (inside != null) inside.gameObject.SetActive(open);
             CanvasGroup group = animator.GetComponent<CanvasGroup>();
             if (group != null) group.alpha = open ? 1f : 0f;
+        }
+
+        // As the game's clips do: MissionFinishedShow brings the banner's title in (ShowMissionFinished sets its icons first),
+        // MissionFinishedHide takes the banner's insides out.
+        static void MissionFinishedClips(Animator animator, string state)
+        {
+            if (state == "MissionFinishedShow") animator.transform.Find("title").gameObject.SetActive(true);
+            if (state != "MissionFinishedHide") return;
+            foreach (Transform inside in animator.transform) inside.gameObject.SetActive(false);
         }
 
         static ContinueBox ContinueBox(GameObject popups, Host host)
@@ -431,7 +441,7 @@ namespace Player
                 Hidden(day, "PanelTop/Selected");
                 Label(day, "PanelTop/TicketCount");
                 Label(day, "PanelTop/CoinCount");
-                Label(day, "PanelBottom/Timer");
+                Label(day, "PanelBottom/Timer").gameObject.SetActive(false);
                 Hidden(day, "PanelBottom/Collected");
             }
             db.rewardBtn = Btn(daily, "BtnReward", db, "BtnReward").transform;
