@@ -199,7 +199,7 @@ public class SettingManager : MonoBehaviour {
 			}
 
 			// fetch the data
-			string dataToSave = JsonUtility.ToJson(data);
+			string dataToSave = Newtonsoft.Json.JsonConvert.SerializeObject(data);
 			string desc = data.playerCoin + " " + I2.Loc.LocalizationManager.GetTranslation ("Coin") + ", " + data.playerTicket + " " + I2.Loc.LocalizationManager.GetTranslation ("Ticket") + ", " + carUnlockedCount + " " + I2.Loc.LocalizationManager.GetTranslation ("Vehicle") + ", " + mapUnlockedCount + " " + I2.Loc.LocalizationManager.GetTranslation ("Map");
 			// convert to charArray from a string
 			byte[] saveData = new byte[dataToSave.Length * 2];
@@ -228,7 +228,7 @@ public class SettingManager : MonoBehaviour {
 
 	private void SetAllGameData(string data) {
 		try {
-			GameData gameData = JsonUtility.FromJson<GameData>(data);
+			GameData gameData = Newtonsoft.Json.JsonConvert.DeserializeObject<GameData>(data);
 			if (gameData != null)  {
 				if (gameData.dataVersion >= dataVersion) {
 					UserPrefs.DeleteAll();
@@ -237,8 +237,11 @@ public class SettingManager : MonoBehaviour {
 					UserPrefs.SetInt ("PlayerTicket", gameData.playerTicket);
 					UserPrefs.SetBool ("AdsHide", gameData.adsHide);
 
+					bool collected;
 					for (int i=0; i<OnlineSettings.ins.settings.freePacks.Count; i++) {
-						UserPrefs.SetBool(OnlineSettings.ins.settings.freePacks[i].id, gameData.settings[OnlineSettings.ins.settings.freePacks[i].id]);
+						if (gameData.settings != null && gameData.settings.TryGetValue(OnlineSettings.ins.settings.freePacks[i].id, out collected)) {
+							UserPrefs.SetBool(OnlineSettings.ins.settings.freePacks[i].id, collected);
+						}
 					}
 					//Maps
 					for (int i=0; i<4; i++) {

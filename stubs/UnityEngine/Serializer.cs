@@ -167,9 +167,15 @@ namespace UnityEngine
 
         class FieldResolver : DefaultContractResolver
         {
+            // Like Unity's, no Dictionary field is read or written, and a whole Dictionary is an object with no fields.
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
             {
-                return SerializedFields(objectType).Cast<MemberInfo>().ToList();
+                return SerializedFields(objectType).Where(f => !typeof(IDictionary).IsAssignableFrom(f.FieldType)).Cast<MemberInfo>().ToList();
+            }
+
+            protected override JsonContract CreateContract(Type objectType)
+            {
+                return typeof(IDictionary).IsAssignableFrom(objectType) ? CreateObjectContract(objectType) : base.CreateContract(objectType);
             }
 
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)

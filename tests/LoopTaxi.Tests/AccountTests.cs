@@ -48,15 +48,17 @@ public class AccountTests
     public void ASavedGameLoadsBackAfterConfirmation()
     {
         using Play play = new Play();
-        play.Home().Do("call MenuManager BtnGoogleLogin", "call MenuManager OnMenuButtonToggle true", "call MenuManager BtnSettings", "call SettingManager SaveGame");
+        play.Home().Do("call MenuManager BtnStoreCoins", "call StoreManager BtnRate", "pause", "wait 3.5", "resume", "call MessageBox BtnOk", "call StoreManager Close");
+        play.Do("call MenuManager BtnGoogleLogin", "call MenuManager OnMenuButtonToggle true", "call MenuManager BtnSettings", "call SettingManager SaveGame");
         Assert.Equal("Game saved. Load a saved game now?", play.Message);
         play.Do("call MessageBox BtnCancel", "call MenuManager BtnWatchAndEarnClicked");
-        Assert.Equal(50, UserPrefs.GetInt("PlayerCoin"));
+        Assert.Equal(150, UserPrefs.GetInt("PlayerCoin"));
         play.Do("call SettingManager LoadGame", "wait 0.1");
         Assert.Equal("Warning\nYour current game will be replaced. Load?", play.Message);
         play.Do("call MessageBox BtnOk", "wait 0.6");
-        Assert.Equal(0, UserPrefs.GetInt("PlayerCoin", -1));
+        Assert.Equal(100, UserPrefs.GetInt("PlayerCoin", -1));
         Assert.Equal(2, UserPrefs.GetInt("PlayerTicket", -1));
+        Assert.True(UserPrefs.GetBool("rateUs"));
         Assert.Equal("Game loaded\nRestart the game to go on", play.Message);
         play.Do("call MessageBox BtnOk");
         Assert.True(Engine.quitRequested);

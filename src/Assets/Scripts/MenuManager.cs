@@ -1563,7 +1563,7 @@ public class MenuManager : MonoBehaviour
     private IEnumerator ClaimQuest(PGS.QuestMilestone quest)
     {
         Dictionary<string, string> rewardData =
-               JsonUtility.FromJson<Dictionary<string, string>>(quest.rewardData);
+               Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(quest.rewardData);
 
         if (rewardData != null)
         {
