@@ -50,9 +50,9 @@ public class MissionRuleTests
         elapsed.SetElapsedTime(120);
         Assert.Equal(Status.Finished, elapsed.GetMissionsStatus());
         Rules left = With(RuleType.TimeLeft, 1);
-        left.SetTimeLeft(-1);
-        Assert.Equal(Status.Unfinished, left.GetMissionsStatus());
         left.SetTimeLeft(0);
+        Assert.Equal(Status.Unfinished, left.GetMissionsStatus());
+        left.SetTimeLeft(1);
         Assert.Equal(Status.Finished, left.GetMissionsStatus());
     }
 
@@ -136,7 +136,7 @@ public class StatsTests
         Assert.Equal((10, 10, 7, 2), (StatsManager.ins.GetHighScore(Maps.City), StatsManager.ins.GetDailyScore(Maps.City), StatsManager.ins.GetAverageScore(Maps.City), UserPrefs.GetInt("CityTotalPlay")));
         Assert.Equal((10, 4), (UserPrefs.GetInt("CityScoreStats_5"), UserPrefs.GetInt("CityScoreStats_6")));
         StatsManager.ins.SetScore(Maps.City, 0);
-        Assert.Equal(0, StatsManager.ins.GetAverageScore(Maps.City));
+        Assert.Equal(4, StatsManager.ins.GetAverageScore(Maps.City));
         UserPrefs.SetString("Today", DateTime.Today.AddDays(-1).ToString());
         Assert.Equal(0, StatsManager.ins.GetDailyScore(Maps.City));
         StatsManager.ins.SetScore(Maps.City, 3);
@@ -177,6 +177,12 @@ public class DailyBonusTests
         play.Do("call MenuManager BtnDailyBonus", "call DailyBonus BtnReward");
         Assert.Equal(1, UserPrefs.GetInt("LastBonusDay"));
         Assert.Equal((150, 5), (MainManager.playerCoin, MainManager.playerTicket));
+        UserPrefs.SetInt("LastBonusDay", 7);
+        Due(0);
+        play.Do("call MenuManager BtnDailyBonus");
+        Assert.Equal(("3", "700"), (play.Text("MenuGUI/Popups/DailyBonus/Days/Day1/PanelTop/TicketCount"), play.Text("MenuGUI/Popups/DailyBonus/Days/Day1/PanelTop/CoinCount")));
+        play.Do("call DailyBonus BtnReward");
+        Assert.Equal((850, 8), (MainManager.playerCoin, MainManager.playerTicket));
     }
 }
 
@@ -187,14 +193,16 @@ public class MessageBoxTests
     {
         using Play play = new Play();
         play.Home();
+        int secondOk = 0;
         MessageBox.Show("first", MessageBoxTypes.YesNo);
         MessageBox.Show("second", MessageBoxTypes.OnlyOk);
+        MessageBox.messageOk += () => secondOk++;
         MessageBox.Show("third", MessageBoxTypes.OnlyOk);
         Assert.Equal("first", play.Message);
         play.Do("call MessageBox BtnOk", "wait 0.3");
-        Assert.Equal("second", play.Message);
+        Assert.Equal(("second", 0), (play.Message, secondOk));
         play.Do("call MessageBox BtnOk", "wait 0.3");
-        Assert.Equal("third", play.Message);
+        Assert.Equal(("third", 1), (play.Message, secondOk));
         play.Do("call MessageBox BtnOk", "wait 0.3");
         Assert.Null(play.Message);
         MessageBox.Show("wait", MessageBoxTypes.Wait);

@@ -238,7 +238,7 @@ public class MissionsManager : MonoBehaviour
 
 				if (rule.Key == RuleType.TimeLeft)
 				{
-					if (0 > timeLeft)
+					if (rule.Value > timeLeft)
 						return MissionStatus.Unfinished;
 				}
 
@@ -326,6 +326,11 @@ public class MissionsManager : MonoBehaviour
 		if (_instance == null)
 		{
 			_instance = this;
+		}
+		else if (_instance != this)
+		{
+			Destroy(gameObject);
+			return;
 		}
 		DontDestroyOnLoad(gameObject);
 

@@ -169,7 +169,7 @@ public class DailyBonus : MonoBehaviour {
 				ticketCount = tickets [Mathf.Clamp (dayCount + day - 1, 0, tickets.Length - 1)];
 				coinCount = coins [Mathf.Clamp (dayCount + day - 1, 0, coins.Length - 1)];
 			} else {
-				if (dayCount % 6 > 0) {
+				if (dayCount + day - 1 < tickets.Length - 1) {
 					ticketCount = tickets [tickets.Length - 2];
 					coinCount = coins [coins.Length - 2];
 				} else {

@@ -18,6 +18,11 @@ public class MessageBox : MonoBehaviour
 	static List<string> logMessage;
 	static List<MessageBoxTypes> logMessType;
 	static List<AlertTypes> logAlertType;
+	static List<Action> logOk;
+	static List<Action> logCancel;
+	static Action shownOk;
+	static Action shownCancel;
+	static bool lastQueued;
 	static MessageBox instance;
 	static GameObject messageBox = null;
 	public static MessageBoxTypes messageType;
@@ -46,12 +51,16 @@ public class MessageBox : MonoBehaviour
 		logMessage = new List<string>();
 		logMessType = new List<MessageBoxTypes>();
 		logAlertType = new List<AlertTypes>();
+		logOk = new List<Action>();
+		logCancel = new List<Action>();
+		lastQueued = false;
 	}
 
 	public static void Show(string  message, MessageBoxTypes type, AlertTypes alert)
 	{
 		string newMessage = message.Replace("\\n", "\n");
 		message = newMessage;
+		TakeHandlers();
 
 		if (messageType == MessageBoxTypes.None)
 		{
@@ -64,10 +73,14 @@ public class MessageBox : MonoBehaviour
 				logMessage.Add(message);
 				logMessType.Add(type);
 				logAlertType.Add(alert);
+				logOk.Add(null);
+				logCancel.Add(null);
+				lastQueued = true;
 				return;
 			}
 
 		messageType = type;
+		lastQueued = false;
 
 		if (type != MessageBoxTypes.None)
 		{
@@ -165,6 +178,7 @@ public class MessageBox : MonoBehaviour
 
 	public void SetNext()
 	{
+		StopAllCoroutines();
 		StartCoroutine(ShowNext());
 	}
 	
@@ -173,25 +187,54 @@ public class MessageBox : MonoBehaviour
 		yield return new WaitForSeconds(0.2f);
 
 		MessageBox.Show(logMessage[0], logMessType[0], logAlertType[0]);
+		if (lastQueued)
+		{
+			logOk[logOk.Count - 1] = logOk[0];
+			logCancel[logCancel.Count - 1] = logCancel[0];
+		}
+		else
+		{
+			shownOk = logOk[0];
+			shownCancel = logCancel[0];
+		}
 
 		logMessage.RemoveAt(0);
 		logMessType.RemoveAt(0);
 		logAlertType.RemoveAt(0);
+		logOk.RemoveAt(0);
+		logCancel.RemoveAt(0);
+	}
+
+	// Handlers subscribed since the last Show belong to that message, shown or waiting.
+	static void TakeHandlers()
+	{
+		if (lastQueued)
+		{
+			logOk[logOk.Count - 1] += messageOk;
+			logCancel[logCancel.Count - 1] += messageCancel;
+		}
+		else
+		{
+			shownOk += messageOk;
+			shownCancel += messageCancel;
+		}
+		messageOk = null;
+		messageCancel = null;
 	}
 
 	static void ClearEvents()
 	{
-		if (messageCancel != null)
-			messageCancel = null;
-		if (messageOk != null)
-			messageOk = null;
+		if (shownCancel != null)
+			shownCancel = null;
+		if (shownOk != null)
+			shownOk = null;
 	}
 
 	public static void Ok()
 	{
 		MessageBox.Show(string.Empty, MessageBoxTypes.None, AlertTypes.None);
-		if (messageOk != null)
-			messageOk();
+		if (shownOk != null)
+			shownOk();
 
 		SoundManager.ins.PlayFromPool(AudioType.UI_BUTTON);
 
@@ -200,8 +243,8 @@ public class MessageBox : MonoBehaviour
 	public static void Cancel()
 	{
 		MessageBox.Show(string.Empty, MessageBoxTypes.None, AlertTypes.None);
-		if (messageCancel != null)
-			messageCancel();
+		if (shownCancel != null)
+			shownCancel();
 
 		SoundManager.ins.PlayFromPool(AudioType.UI_BACK);
 
