@@ -76,6 +76,9 @@ public class RewardTests
         Assert.Equal("PopupOpen", play.Popup("MenuGUI/Popups/Wheel"));
         play.Do("call WheelManager Close", "call BonusGamesManager Show", "call BonusGamesManager BtnBonusWord", "wait 0.2");
         Assert.Equal("PopupOpen", play.Popup("MenuGUI/Popups/Word"));
+        UserPrefs.SetBool("TaxiGreen_Avaiable", true);
+        UserPrefs.SetBool("SportCarRed_Avaiable", true);
+        for (int i = 0; i < 100; i++) Assert.DoesNotContain(FindManager.ins.ChooseWinningPiece(4), p => p.prizeType == PrizeTypes.FreeCar);
     }
 
     [Fact]

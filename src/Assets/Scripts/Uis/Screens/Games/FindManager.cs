@@ -167,8 +167,8 @@ public class FindManager : MonoBehaviour
         {
             yield return new WaitForSeconds(1f);
             PrizeBox.ins.Show(sessionPrizes[currentPrize]);
-            Init();
             Singleton<Analytics>.Instance.LogEvent("Bonus Oyunlar", "Bul Kazan", sessionPrizes[currentPrize].prizeType.ToString());
+            Init();
         }
         rotating = false;
     }
@@ -206,7 +206,7 @@ public class FindManager : MonoBehaviour
                 duplicate = false;
                 for (int j = 0; j < prizes.Count; j++)
                 {
-                    if (prizes[j].id == tempPrizes[choosePrize].id)
+                    if (prizes[j].id == tempPrizes[choosePrize].id || tempPrizes[choosePrize].prizeType == PrizeTypes.FreeCar && UserPrefs.GetBool(tempPrizes[choosePrize].car + "_Avaiable"))
                     {
                         choosePrize = Random.Range(0, tempPrizes.Count);
                         duplicate = true;
