@@ -29,7 +29,13 @@ public class StoreTests
         Assert.Contains("no control calls MenuManager.UnlockCarProduct", play.output.ToString());
         Assert.False(UserPrefs.GetBool("Police_Avaiable"));
         Assert.Equal("The purchase failed", play.Message);
-        play.Do("call MessageBox BtnOk", "call MenuManager ChangeCarFilter 2", "call CarGrid Centered CarsList/Scroll View/UIGrid/TaxiPink", "wait 0.2");
+        IAP.Instance.PayNextPurchase();
+        play.Do("call MessageBox BtnOk");
+        MenuManager.ins.BtnCarBuy();
+        play.Do("call MenuManager SelectCar CarsList/Canvas/Scroll View/Content/TaxiPink", "call MessageBox BtnOk");
+        Assert.True(UserPrefs.GetBool("Police_Avaiable"));
+        Assert.False(UserPrefs.GetBool("TaxiPink_Avaiable"));
+        play.Do("call MenuManager ChangeCarFilter 2", "call CarGrid Centered CarsList/Scroll View/UIGrid/TaxiPink", "wait 0.2");
         Assert.Equal("Pink Taxi", play.Text("MenuGUI/Cars/CarName"));
         Assert.Equal(Vector3.one * 1.25f, play.Find("CarsList/Scroll View/UIGrid/TaxiPink").transform.localScale);
         Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1).r, play.Find("MenuGUI/Cars/Filters/Sport").GetComponent<UnityEngine.UI.Image>().color.r);

@@ -1156,8 +1156,8 @@ public class MenuManager : MonoBehaviour
 
     public void UnlockCar(string name)
     {
-        UnlockCurrentCar();
         ShowCar(name);
+        UnlockCurrentCar();
     }
 
     public void GotoCar(string name)
@@ -1523,7 +1523,7 @@ public class MenuManager : MonoBehaviour
         else
         {
             Singleton<Analytics>.Instance.LogEvent("AD", "Rewarded", "FAILED");
-            Singleton<Mediation>.Instance.ShowRewardBasedVideo();
+            Singleton<Mediation>.Instance.RequestRewardBasedVideo();
         }
     }
 
