@@ -110,7 +110,7 @@ public class SoundManager : MonoBehaviour {
 
 	public void PlayFromPoolPitch (AudioType audioType, float pitch) {
 		if (!sounds) return;
-		if (audioList[audioType].isPlaying) {
+		if (!audioList[audioType].isPlaying) {
 			audioList[audioType].Play(1f, pitch);
 		}
 		else {

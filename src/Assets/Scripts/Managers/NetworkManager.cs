@@ -42,7 +42,8 @@ public class NetworkManager : MonoBehaviour {
 
 	public void CheckNetwork () {
 		if(Sharing.IsAppInstalled(OnlineSettings.ins.settings.networkPackage) == false && !showed && OnlineSettings.ins.settings.networkBanner != string.Empty && UserPrefs.GetBool(OnlineSettings.ins.settings.networkKey, false) == false){
-			StartCoroutine(DownloadBanner());
+			StopCoroutine("DownloadBanner");
+			StartCoroutine("DownloadBanner");
 		}
 	}
 

@@ -69,9 +69,11 @@ public class SceneTransition : MonoBehaviour {
 	public void TabContinue(){
 		state = false;
 		blackScreen.SetActive(false);
+		blackScreenPanel.alpha = 0;
 	}
 
 	IEnumerator DarkingScreen () {
+		blackScreen.SetActive(true);
 		while(blackScreenPanel.alpha < 1){
 				yield return new WaitForEndOfFrame();
 				blackScreenPanel.alpha += Time.deltaTime * 3;

@@ -562,7 +562,7 @@ public class StoreManager : MonoBehaviour {
 			if(currentProduct != "" && currentProduct != "googleLogin") {
 				FreePackData freePack = OnlineSettings.GetFreePackWithID(currentProduct);
 				if(freePack != null) {
-					if(!freePack.collected) {
+					if(!freePack.collected || freePack.id == "watchVideo") {
 						if(Time.realtimeSinceStartup > productTimer + 3f) {
 							CollectFreePack(freePack);
 						}
