@@ -50,6 +50,24 @@ public class TrafficTests
     }
 
     [Fact]
+    public void PeopleStillWalkToThePathwaysAfterTheQueueWasEmptyOnce()
+    {
+        using Play play = new Play();
+        play.Home().Round();
+        var waiting = new System.Collections.Generic.List<People>();
+        while (Time.time < 31f)
+        {
+            waiting.AddRange(GameManager.ins.stationPeoples);
+            GameManager.ins.stationPeoples.Clear();
+            play.Do("wait 0.02");
+        }
+        Assert.DoesNotContain(waiting, p => p.pathWay != null);
+        GameManager.ins.stationPeoples.AddRange(waiting);
+        play.Do("wait 50");
+        Assert.Contains(waiting, p => p && p.pathWay != null);
+    }
+
+    [Fact]
     public void TrafficPassingCloseIsANearMissWorthACoin()
     {
         using Play play = new Play();

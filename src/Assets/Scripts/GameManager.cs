@@ -171,6 +171,7 @@ public class GameManager : MonoBehaviour
 
 		void SendToPathWay ()
 		{
+			Invoke ("SendToPathWay", Random.Range (20f, 20f + 30f / MainManager.difficulty));
 			int count = 5;
 
 			if (count > stationPeoples.Count)
@@ -192,8 +193,6 @@ public class GameManager : MonoBehaviour
 			stationPeoples.Remove (people);
 
 			RefreshPeopleQueue ();
-
-			Invoke ("SendToPathWay", Random.Range (20f, 20f + 30f / MainManager.difficulty));
 		}
 
 		public void StopLanes (int groupId)
@@ -323,8 +322,8 @@ public class GameManager : MonoBehaviour
 		public void CallTow ()
 		{
 			if (!MainManager.gameEnded) {
-				StopCoroutine(CallTowCoroutine());
-				StartCoroutine(CallTowCoroutine());
+				StopCoroutine("CallTowCoroutine");
+				StartCoroutine("CallTowCoroutine");
 			}
 		}
 
@@ -340,7 +339,7 @@ public class GameManager : MonoBehaviour
 				GameObject newCarObj = Instantiate (tow);
 				TrafficCar car = newCarObj.GetComponent<TrafficCar> ();
 				newCarObj.gameObject.SetActive (true);
-				car.lane = lanes [CarController.ins.currentLane];
+				car.lane = lanes [selectedLane];
 				car.Drive (speed * 2);
 				car.lane.cars.Add (car);
 				car.lane.lastAddedTime = Time.time;
