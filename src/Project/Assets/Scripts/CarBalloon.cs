@@ -35,6 +35,7 @@ public class CarBalloon : MonoBehaviour {
 	}
 	
 	public void Show(int value) {
+		CancelInvoke("Hide");
 		worldCam = Camera.main.GetComponent <Camera>();
 		targetPoint = CarController.ins.carTransform;
 		valueLabel.text = value.ToString();

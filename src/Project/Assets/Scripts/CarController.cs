@@ -204,7 +204,7 @@ public class CarController : MonoBehaviour {
 			engineSound.pitch = Mathf.Lerp(engineSound.pitch, enginePitch, Time.deltaTime * 15f);
 			engineSound.volume = engineSound.pitch - 0.3f;
 			
-			if((carRigidbody.rotation.eulerAngles.y > 315f && carRigidbody.rotation.eulerAngles.y <= 360f)||(carRigidbody.rotation.eulerAngles.y > 0 && carRigidbody.rotation.eulerAngles.y <= 45f)){
+			if((carRigidbody.rotation.eulerAngles.y > 315f && carRigidbody.rotation.eulerAngles.y <= 360f)||(carRigidbody.rotation.eulerAngles.y >= 0 && carRigidbody.rotation.eulerAngles.y <= 45f)){
 				shadowRight.transform.localScale=new Vector3(-1,1,1);
                shadowRight.SetActive(true);
 				shadowLeft.SetActive(false);

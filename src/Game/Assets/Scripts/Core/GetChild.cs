@@ -49,7 +49,7 @@ public static class GetChild
         {
             Debug.LogError("'" + obj.name + "' altında '" + objName + "' <Sprite> bulunamadı !");
         }
-        return foundScript.GetComponent<Sprite>();
+        return foundScript.GetComponent<Image>().sprite;
     }
     public static UIWidget Widget(GameObject obj, string childName)
     {

@@ -22,7 +22,7 @@ public class PathSpline
 
     private void CalculateLength()
     {
-        for (float i = 1; i < 30f; i++)
+        for (float i = 1; i <= 30f; i++)
             totalLength += Vector3.Distance(Interp(i / 30f), Interp(((i - 1f)) / 30f));
     }
     private Vector3 Interp(float t)

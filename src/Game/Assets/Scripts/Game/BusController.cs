@@ -73,6 +73,7 @@ public class BusController : MonoBehaviour
             if (firstRing)
             {
                 speed = 60;
+                firstRing = false;
             }
             else
             {
