@@ -76,8 +76,8 @@ public class StatsManager : MonoBehaviour {
 		UserPrefs.SetInt(map + "TotalPlay", playcount);
 		//average score
 		int averageScore = UserPrefs.GetInt(map + "AverageScore", 0);
-		int newAverageScore = averageScore * (playcount - 1) / playcount;
-		if (score > 0) {
+		int newAverageScore = 0;
+		if (score >= 0) {
 			newAverageScore = (averageScore * (playcount - 1) + score) / playcount;
 		}
 		UserPrefs.SetInt(map + "AverageScore", newAverageScore);
