@@ -177,7 +177,7 @@ public class SettingManager : MonoBehaviour {
 			//Maps
 			int mapUnlockedCount = 0;
 			for (int i=0; i<4; i++) {
-				string mapName = "City";
+				string mapName = Maps.City.ToString();
 				if (i==1) mapName = Maps.Upstate.ToString();
 				else if (i==2) mapName = Maps.Military.ToString();
 				else if (i==3) mapName = Maps.Airport.ToString();
@@ -219,7 +219,7 @@ public class SettingManager : MonoBehaviour {
 	
 	public void LoadGame () {
 		if (PlayCenter.IsSignedIn()) {
-			PGS.ShowSnapshotList(10, "Loop Taxi " + I2.Loc.LocalizationManager.GetTranslation ("GameRecords"), true, true);
+			PGS.ShowSnapshotList(10, MainManager.gameName + " " + I2.Loc.LocalizationManager.GetTranslation ("GameRecords"), true, true);
 		}
 		else {
 			PlayCenter.Authenticate();
@@ -245,7 +245,7 @@ public class SettingManager : MonoBehaviour {
 					}
 					//Maps
 					for (int i=0; i<4; i++) {
-						string mapName = "City";
+						string mapName = Maps.City.ToString();
 						if (i==1) mapName = Maps.Upstate.ToString();
 						else if (i==2) mapName = Maps.Military.ToString();
 						else if (i==3) mapName = Maps.Airport.ToString();

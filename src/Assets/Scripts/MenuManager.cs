@@ -1316,7 +1316,7 @@ public class MenuManager : MonoBehaviour
 
     public void BtnMoreGames()
     {
-        Application.OpenURL("market://search?q=pub:Garnodor");
+        Application.OpenURL(MainManager.moreGamesUrl);
         Singleton<Analytics>.Instance.LogEvent("Menu Butonları", "Diğer Oyunlar", string.Empty);
     }
 

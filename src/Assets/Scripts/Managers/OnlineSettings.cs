@@ -118,7 +118,7 @@ public class OnlineSettings : MonoBehaviour {
 			form = new WWWForm();
 			form.AddField("os", "android");
 			form.AddField("name", MainManager.playerName);
-			form.AddField("game_version", 36.ToString());
+			form.AddField("game_version", MainManager.gameVersionCode.ToString());
 			form.AddField("advertising_id", Analytics.Instance.AdvertisingID());
 			form.AddField("token", MainManager.pushToken);
 			form.AddField("referrer", MainManager.referrer);

@@ -99,9 +99,9 @@ public class FindManager : MonoBehaviour
             SoundManager.ins.PlayFromPool(AudioType.UI_BUTTON);
             if (!gameReady)
             {
-                if (MainManager.playerTicket >= 1)
+                if (MainManager.playerTicket >= gamePrice)
                 {
-                    MainManager.playerTicket--;
+                    MainManager.playerTicket -= gamePrice;
                     MenuManager.ins.RefreshCoin();
                     gameReady = true;
                 }
