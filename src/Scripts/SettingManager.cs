@@ -139,8 +139,7 @@ public class SettingManager : MonoBehaviour {
 	}
 
 	public void OnLanguageChanged(int index) {
-		List<string> options = new List<string> ();
-		options = I2.Loc.LocalizationManager.GetAllLanguages (true);
+		List<string> options = I2.Loc.LocalizationManager.GetAllLanguages (true);
 		string newLang = options [index];
 		UserPrefs.SetString ("Language", newLang);
 		I2.Loc.LocalizationManager.CurrentLanguage = UserPrefs.GetString ("Language", "English");

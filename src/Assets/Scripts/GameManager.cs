@@ -47,7 +47,7 @@ public class GameManager : MonoBehaviour
             if (MenuManager.ins.currentCarName != string.Empty)
             {
                 // spawn current car
-                GameObject newCar = Instantiate(Resources.Load("Cars/" + MenuManager.ins.currentCarName)) as GameObject;
+                Instantiate(Resources.Load("Cars/" + MenuManager.ins.currentCarName));
             }
         }
 
@@ -242,9 +242,9 @@ public class GameManager : MonoBehaviour
 				int passengers = 0;
 
 				for (int i = 0; i < peoples.Length; i++) {
-					peoples [i].GetComponent<People> ().goingPos = homePos;
-					peoples [i].GetComponent<People> ().Descend ();
-					coinValue += peoples[i].GetComponent<People>().prize;
+					peoples [i].goingPos = homePos;
+					peoples [i].Descend ();
+					coinValue += peoples[i].prize;
 					passengers = passengers + 1;
 				}
 

@@ -45,7 +45,7 @@ public class MissionManager : MonoBehaviour {
 
         for (int i = 0; i < missionList.Count; i++)
         {
-            GameObject newMissionItem = (GameObject)Instantiate(missionItem);
+            GameObject newMissionItem = Instantiate(missionItem);
             newMissionItem.transform.Find("title").GetComponent<Text>().text = missionList[i].title;
             newMissionItem.transform.Find("prize").GetComponent<Text>().text = missionList[i].prizeValue.ToString();
 

@@ -115,7 +115,6 @@ public class MissionsUIController : MonoBehaviour {
 
 			//States
 			ScrollRawImage selectedBg = missionItem.transform.Find("selectedItemBg").GetComponent<ScrollRawImage>();
-			RawImage itemBg = missionItem.GetComponent<RawImage>();
 			if(MainManager.playerLevel == missions[i].level && !missions[i].isFinished){
 				selectedBg.gameObject.SetActive(true);
 			}else{

@@ -36,8 +36,7 @@ public class OnlineSettings : MonoBehaviour {
 		string settingsString = UserPrefs.GetString("Settings");
 		if(settingsString != string.Empty){
 			try{
-				SettingsData jdata = JsonUtility.FromJson<SettingsData>(settingsString);
-				settings = jdata;
+				settings = JsonUtility.FromJson<SettingsData>(settingsString);
 				PresetSettings();
 			}catch (Exception){
 				Debug.Log("Settings deserilization error");

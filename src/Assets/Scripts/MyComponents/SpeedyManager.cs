@@ -31,7 +31,7 @@ public class SpeedyManager : MonoBehaviour {
 		}
 
 		int randomCar = Random.Range(0,speedyCars.Length);	// Car type index
-		GameObject newSpeedyObj = (GameObject)Instantiate(speedyCars[randomCar]);
+		GameObject newSpeedyObj = Instantiate(speedyCars[randomCar]);
 		SpeedyCar newSpeedy = newSpeedyObj.GetComponent<SpeedyCar>();
 		newSpeedyObj.SetActive(true);
 		newSpeedy.lane = lanes[currentLane];

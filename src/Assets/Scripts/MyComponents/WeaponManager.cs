@@ -28,7 +28,7 @@ public class WeaponManager : MonoBehaviour {
 		int currentLane = Random.Range(0,lanes.Length);
 
 		while(Time.time - fireStartTime < fireTime){
-			GameObject newBulletObj = (GameObject)Instantiate(bullet);
+			GameObject newBulletObj = Instantiate(bullet);
 			WeaponBullet newBullet = newBulletObj.GetComponent<WeaponBullet>();
 			newBulletObj.SetActive(true);
 

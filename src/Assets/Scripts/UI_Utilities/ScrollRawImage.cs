@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class ScrollRawImage : MonoBehaviour {
-	public ScrollRawImage () {}
-
 	void Start(){
 
 	}

@@ -36,7 +36,7 @@ public class CarBalloon : MonoBehaviour {
 	
 	public void Show(int value) {
 		CancelInvoke("Hide");
-		worldCam = Camera.main.GetComponent <Camera>();
+		worldCam = Camera.main;
 		targetPoint = CarController.ins.carTransform;
 		valueLabel.text = value.ToString();
 		state = true;

@@ -349,7 +349,7 @@ public class StoreManager : MonoBehaviour {
 			foreach(GameOfferData offer in OnlineSettings.ins.settings.gameOffers) {
 				if(!offer.collected && !CyreRa.Sharing.IsAppInstalled(offer.package)) {
 					if(offer.coins > 0) {
-						GameObject newOffer = Instantiate(GetChild.Object(freeListContent, "GameOffer")) as GameObject;
+						GameObject newOffer = Instantiate(GetChild.Object(freeListContent, "GameOffer"));
 						newOffer.transform.SetParent(freeListContent.transform);
 						newOffer.transform.localScale = Vector3.one;
 						newOffer.transform.localPosition = new Vector3(posX, 0f, 0f);

@@ -152,7 +152,7 @@ public class DailyBonus : MonoBehaviour {
 
 			if (day == weekDay - 1) { // bugünkü gün ise
 				dayObjects [day].transform.Find ("PanelTop/Selected").gameObject.SetActive (true);
-				rewardBtn.localPosition = new Vector3 (dayObjects [day].transform.localPosition.x, dayObjects [day].transform.localPosition.y, dayObjects [day].transform.localPosition.z);
+				rewardBtn.localPosition = dayObjects [day].transform.localPosition;
 			} else { // bugünkü gün değilse
 				dayObjects [day].transform.Find ("PanelBottom/Timer").gameObject.SetActive (true);
 			}

@@ -43,7 +43,7 @@ public class ExitBox : MonoBehaviour {
 		}
 		if (OnlineSettings.ins.settings.exitApps != null) {
 			foreach (ExitApp appItem2 in OnlineSettings.ins.settings.exitApps) {
-				GameObject daddyObject = (GameObject)Instantiate (appItem);
+				GameObject daddyObject = Instantiate (appItem);
 
 				daddyObject.name = "newItem";
 

@@ -39,8 +39,7 @@ public class PathSpline
 
     private Vector3 Point(float ratio)
     {
-        float tt = ratio > 1 ? 1 : ratio;
-        return Interp(tt);
+        return Interp(ratio > 1 ? 1 : ratio);
     }
 
     public bool Place(Transform position, float speed)

@@ -3,10 +3,6 @@ using CyreRa;
 
 public static class PlayCenter
 {
-    static PlayCenter()
-    {
-    }
-
     public static void Authenticate()
     {
         Singleton<PGS>.Instance.SignIn();

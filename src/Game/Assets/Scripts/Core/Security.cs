@@ -9,7 +9,6 @@ public class Security
     private static string _timer = string.Empty;
     private static string _score = string.Empty;
     private static string _coin = string.Empty;
-    public Security() { }
     public static float timer
     {
         get

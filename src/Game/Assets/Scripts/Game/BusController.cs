@@ -98,7 +98,7 @@ public class BusController : MonoBehaviour
     {
         for (int i = 0; i < count; i++)
         {
-            GameObject newPeopleObj = Instantiate(poeples[Random.Range(0, poeples.Length)]) as GameObject;
+            GameObject newPeopleObj = Instantiate(poeples[Random.Range(0, poeples.Length)]);
             newPeopleObj.transform.position = gatePos.position;
             newPeopleObj.transform.rotation = gatePos.rotation;
             newPeopleObj.SetActive(true);

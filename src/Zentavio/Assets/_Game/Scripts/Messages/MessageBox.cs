@@ -58,8 +58,7 @@ public class MessageBox : MonoBehaviour
 
 	public static void Show(string  message, MessageBoxTypes type, AlertTypes alert)
 	{
-		string newMessage = message.Replace("\\n", "\n");
-		message = newMessage;
+		message = message.Replace("\\n", "\n");
 		TakeHandlers();
 
 		if (messageType == MessageBoxTypes.None)
