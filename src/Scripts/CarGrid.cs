@@ -14,8 +14,8 @@ public class CarGrid : MonoBehaviour {
 	
 	public void Centered(GameObject go) {
 
-		foreach(GameObject go2 in cars) {
-			TweenScale.Begin(go2,0.1f,Vector3.one);
+		foreach(GameObject car in cars) {
+			TweenScale.Begin(car,0.1f,Vector3.one);
 		}
 		TweenScale.Begin(go,0.1f,Vector3.one * 1.25f);
 		MenuManager.ins.CarSelected(go);

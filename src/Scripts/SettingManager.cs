@@ -46,7 +46,7 @@ public class SettingManager : MonoBehaviour {
 
 	//Init Original Data
 	private void InitSettings () {
-		PopulateLangulages ();
+		PopulateLanguages ();
 		//systemlanguage
 		string lang = "English";
 		foreach (string name in I2.Loc.LocalizationManager.GetAllLanguages (true)) {
@@ -65,7 +65,7 @@ public class SettingManager : MonoBehaviour {
 		currentDataName = UserPrefs.GetString ("CurrentRecordName", string.Empty);
 	} 
 
-	private void PopulateLangulages () {
+	private void PopulateLanguages () {
 		List<string> options = new List<string>();
 		foreach (string name in I2.Loc.LocalizationManager.GetAllLanguages (true)) {
 			options.Add (name);

@@ -184,7 +184,7 @@ public class MenuManager : MonoBehaviour
             GetChild.FindLabel(homeGui, "DailyScore").text = StatsManager.ins.GetDailyScore(MainManager.currentMap).ToString();
             SoundManager.ins.StopAllSounds();
             Singleton<Analytics>.Instance.LogScreen("Ana Sayfa");
-            ShowWatchAndLern(true);
+            ShowWatchAndEarn(true);
 
             UpdateMissionsNotificationsCount();
         }
@@ -555,14 +555,14 @@ public class MenuManager : MonoBehaviour
         SoundManager.ins.PlayFromPool(AudioType.DAILY_SCORE);
 
         Singleton<Analytics>.Instance.LogEvent("Missions", "Finished", "mission" + missionId);
-        MissionsManager.Mission mis = MissionsManager.instance.GetMissionById(missionId);
+        MissionsManager.Mission mission = MissionsManager.instance.GetMissionById(missionId);
 
-        Transform mfgo = gameGui.transform.Find("MissionFinished");
-        mfgo.Find("title").GetComponent<Text>().text = mis.title;
-        mfgo.Find("prize").gameObject.SetActive(false);
-        mfgo.Find("coin").gameObject.SetActive(false);
-        mfgo.Find("check").gameObject.SetActive(true);
-        Animator anim = mfgo.GetComponent<Animator>();
+        Transform missionFinished = gameGui.transform.Find("MissionFinished");
+        missionFinished.Find("title").GetComponent<Text>().text = mission.title;
+        missionFinished.Find("prize").gameObject.SetActive(false);
+        missionFinished.Find("coin").gameObject.SetActive(false);
+        missionFinished.Find("check").gameObject.SetActive(true);
+        Animator anim = missionFinished.GetComponent<Animator>();
         anim.Play("MissionFinishedShow");
     }
 
@@ -970,11 +970,11 @@ public class MenuManager : MonoBehaviour
 
         if (Security.coin > 0)
         {
-            ShowWatchAndLern(true);
+            ShowWatchAndEarn(true);
         }
         else
         {
-            ShowWatchAndLern(false);
+            ShowWatchAndEarn(false);
         }
 
         SoundManager.ins.PlayFromPool(AudioType.GAME_OVER);
@@ -997,10 +997,10 @@ public class MenuManager : MonoBehaviour
 
     private void StopTrafficSounds()
     {
-        TrafficCar[] ts = FindObjectsOfType<TrafficCar>();
-        foreach (TrafficCar go in ts)
+        TrafficCar[] cars = FindObjectsOfType<TrafficCar>();
+        foreach (TrafficCar car in cars)
         {
-            go.StopSound();
+            car.StopSound();
         }
     }
 
@@ -1359,7 +1359,7 @@ public class MenuManager : MonoBehaviour
     {
         currentWatchEarnType = WatchAndEarnTypes.MainMenu;
         SoundManager.ins.PlayFromPool(AudioType.UI_BUTTON);
-        ShowWatchAndLern(false);
+        ShowWatchAndEarn(false);
         Singleton<Mediation>.Instance.ShowRewardBasedVideo();
         Debug.Log("WatchAndEarnMainMenu");
     }
@@ -1422,11 +1422,11 @@ public class MenuManager : MonoBehaviour
     {
         if (currentWatchEarnType == WatchAndEarnTypes.MainMenu)
         {
-            ShowWatchAndLern(true);
+            ShowWatchAndEarn(true);
         }
         else
         {
-            ShowWatchAndLern(false);
+            ShowWatchAndEarn(false);
         }
         Debug.Log("mediationRewardedLoaded");
     }
@@ -1436,7 +1436,7 @@ public class MenuManager : MonoBehaviour
         Debug.Log("Interstitial loaded.");
     }
 
-    void ShowWatchAndLern(bool enabled)
+    void ShowWatchAndEarn(bool enabled)
     {
         if (enabled)
         {
@@ -1446,14 +1446,14 @@ public class MenuManager : MonoBehaviour
                 {
                     watchAndEarnButtonGO.SetActive(true);
                     doubleCoinsButtonGO.SetActive(true);
-                    Debug.Log("ShowWatchAndLern:ready");
+                    Debug.Log("ShowWatchAndEarn:ready");
                 });
             }
             else
             {
                 Singleton<Mediation>.Instance.RequestRewardBasedVideo();
                 Singleton<Analytics>.Instance.LogEvent("AD", "Fetch", "watchAndEarn");
-                Debug.Log("ShowWatchAndLern:not ready. Requesting started.");
+                Debug.Log("ShowWatchAndEarn:not ready. Requesting started.");
             }
         }
         else

@@ -84,14 +84,14 @@ public class PrizeBox : MonoBehaviour {
 				Destroy(pivot.GetChild(i).gameObject);
 			}
 			
-			GameObject _car = Instantiate(Resources.Load("Cars/" + item.car)) as GameObject;
+			GameObject car = Instantiate(Resources.Load("Cars/" + item.car)) as GameObject;
 			
-			_car.transform.parent = GetChild.Object(carShow, "CarPivot").transform;
-			_car.transform.localPosition = Vector3.zero;
-			_car.transform.localRotation = Quaternion.identity;
-			_car.transform.localScale = Vector3.one;
+			car.transform.parent = GetChild.Object(carShow, "CarPivot").transform;
+			car.transform.localPosition = Vector3.zero;
+			car.transform.localRotation = Quaternion.identity;
+			car.transform.localScale = Vector3.one;
 
-			_car.GetComponent<CarController>().UnlockCar();
+			car.GetComponent<CarController>().UnlockCar();
 
 			msgLabel.gameObject.SetActive(false);
 			currentCar = item.car;

@@ -28,7 +28,7 @@ public class TicketCover : MonoBehaviour {
 		MenuManager.ins.SetTimer(passedTime);
 	}
 
-	public void Entring() {								// Ticket aldi
+	public void Entering() {								// Ticket aldi
 		entryPole.Play();
 
 		atTheAirport = true;

@@ -52,13 +52,13 @@ public class SceneTransition : MonoBehaviour {
 	public void GoToGame () {
 		state = true;
 		loadScene = "Game";
-		StartCoroutine(DarkingScreen());
+		StartCoroutine(DarkenScreen());
 	}
 
 	public void GoToMenu () {
 		state = true;
 		loadScene = "Menu";
-		StartCoroutine(DarkingScreen());
+		StartCoroutine(DarkenScreen());
 	}
 
 	void GoToScene () {
@@ -72,7 +72,7 @@ public class SceneTransition : MonoBehaviour {
 		blackScreenPanel.alpha = 0;
 	}
 
-	IEnumerator DarkingScreen () {
+	IEnumerator DarkenScreen () {
 		blackScreen.SetActive(true);
 		while(blackScreenPanel.alpha < 1){
 				yield return new WaitForEndOfFrame();

@@ -353,7 +353,7 @@ public class CarController : MonoBehaviour {
 		
 		if (other.tag == "TicketCover") {
 			if (other.name == "Entry"){
-				TicketCover.ins.Entring();
+				TicketCover.ins.Entering();
 			} else if (other.name == "Exit") {
 				TicketCover.ins.Exiting();
 			} 

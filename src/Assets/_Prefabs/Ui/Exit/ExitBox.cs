@@ -42,23 +42,23 @@ public class ExitBox : MonoBehaviour {
 				Destroy (row.gameObject);
 		}
 		if (OnlineSettings.ins.settings.exitApps != null) {
-			foreach (ExitApp appItem2 in OnlineSettings.ins.settings.exitApps) {
-				GameObject daddyObject = Instantiate (appItem);
+			foreach (ExitApp exitApp in OnlineSettings.ins.settings.exitApps) {
+				GameObject newItem = Instantiate (appItem);
 
-				daddyObject.name = "newItem";
+				newItem.name = "newItem";
 
-				daddyObject.transform.parent = appItem.transform.parent;
-				daddyObject.transform.localScale = Vector3.one;
-				daddyObject.transform.localPosition = Vector3.zero;
-				daddyObject.SetActive (true);
+				newItem.transform.parent = appItem.transform.parent;
+				newItem.transform.localScale = Vector3.one;
+				newItem.transform.localPosition = Vector3.zero;
+				newItem.SetActive (true);
 
-				if (appItem2.iconTexture != null) {
-					Image image = GetChild.FindImage (daddyObject, "icon");
-					image.sprite = Sprite.Create (appItem2.iconTexture, new Rect (0, 0, 100, 100), new Vector2 (0, 0));
+				if (exitApp.iconTexture != null) {
+					Image image = GetChild.FindImage (newItem, "icon");
+					image.sprite = Sprite.Create (exitApp.iconTexture, new Rect (0, 0, 100, 100), new Vector2 (0, 0));
 				}
 
-				GetChild.FindLabel (daddyObject, "name").text = appItem2.name;
-				GetChild.FindLabel (daddyObject, "url").text = appItem2.url;
+				GetChild.FindLabel (newItem, "name").text = exitApp.name;
+				GetChild.FindLabel (newItem, "url").text = exitApp.url;
 			}
 		}
 	}
