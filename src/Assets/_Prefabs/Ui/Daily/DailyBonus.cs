@@ -165,20 +165,8 @@ public class DailyBonus : MonoBehaviour {
 				dayObjects [day].transform.Find ("PanelBottom/Timer").GetComponent <Text> ().text = "00:00:00";
 			}
 
-			if (dayCount < 7) {
-				ticketCount = tickets [Mathf.Clamp (dayCount + day - 1, 0, tickets.Length - 1)];
-				coinCount = coins [Mathf.Clamp (dayCount + day - 1, 0, coins.Length - 1)];
-			} else {
-				if (dayCount + day - 1 < tickets.Length - 1) {
-					ticketCount = tickets [tickets.Length - 2];
-					coinCount = coins [coins.Length - 2];
-				} else {
-					ticketCount = tickets [tickets.Length - 1];
-					coinCount = coins [coins.Length - 1];
-				}
-					
-				
-			}
+			ticketCount = tickets [Mathf.Clamp (dayCount + day - 1, 0, tickets.Length - 1)];
+			coinCount = coins [Mathf.Clamp (dayCount + day - 1, 0, coins.Length - 1)];
 
 			if (ticketCount > 0) {
 				yazi = string.Format ("{0:n0}", ticketCount);
