@@ -196,7 +196,7 @@ public class FindManager : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             int choosePrize = Random.Range(0, tempPrizes.Count);
-            while (tempPrizes[choosePrize].prizeType == PrizeTypes.FreeCar && UserPrefs.GetBool(tempPrizes[choosePrize].car + "_Avaiable"))
+            while (IsOwnedCar(tempPrizes[choosePrize]))
             {
                 choosePrize = Random.Range(0, tempPrizes.Count);
             }
@@ -206,7 +206,7 @@ public class FindManager : MonoBehaviour
                 duplicate = false;
                 for (int j = 0; j < prizes.Count; j++)
                 {
-                    if (prizes[j].id == tempPrizes[choosePrize].id || tempPrizes[choosePrize].prizeType == PrizeTypes.FreeCar && UserPrefs.GetBool(tempPrizes[choosePrize].car + "_Avaiable"))
+                    if (prizes[j].id == tempPrizes[choosePrize].id || IsOwnedCar(tempPrizes[choosePrize]))
                     {
                         choosePrize = Random.Range(0, tempPrizes.Count);
                         duplicate = true;
@@ -218,5 +218,10 @@ public class FindManager : MonoBehaviour
             prizes.Add(tempPrizes[choosePrize]);
         }
         return prizes;
+    }
+
+    bool IsOwnedCar(PrizeItem prize)
+    {
+        return prize.prizeType == PrizeTypes.FreeCar && UserPrefs.GetBool(prize.car + "_Avaiable");
     }
 }
